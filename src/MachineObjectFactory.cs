@@ -1,0 +1,187 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Holds the one machine part the player is currently placing, creating it from the GameObjects
+/// prefabs and destroying it on request.
+/// </summary>
+public class MachineObjectFactory : ScriptableObject
+{
+    #region Enums
+	public enum MachineObjectType
+	{
+		MediumDispensor,
+		Conveyor,
+		ConveyorLeft,
+		ConveyorRight,
+		Dumper,
+		TwoWaySplitter,
+		RedSprayer,
+		GreenSprayer,
+		BlueSprayer,
+		Combiner,
+		Lift,
+		TwoWayConveyor,
+		Trampolene,
+		Cannon,
+		Wrapper,
+        Teleport,
+        BossatronPathPiece
+	}
+	#endregion
+	
+    #region Fields
+	MachineObject	editableMachineObject;
+	bool			deleteOnNextPass;
+	#endregion
+	
+	/// <summary>
+	/// Write-only flag; the deletion it requests happens in CheckForDeletions, not here.
+	/// </summary>
+	public bool DeleteOnNextPass	{ set{ deleteOnNextPass = value; } }
+	
+	/// <summary>
+	/// Deferred destroy: runs at most once per request and clears the flag, so repeated calls do
+	/// nothing until DeleteOnNextPass is set again.
+	/// </summary>
+	public void CheckForDeletions()
+	{
+		if(deleteOnNextPass == true)
+		{
+			DestroyEditableItems();
+			deleteOnNextPass = false;
+		}
+	}
+	
+	public MachineObject EditableMachineObject { get{ return editableMachineObject; } set{ editableMachineObject = value; } }
+	
+	/// <summary>
+	/// Clones the prefab for objectType at the origin, then sets its inventory item, type and
+	/// angle; the new part replaces any earlier editable object without destroying it.
+	/// </summary>
+	public void CreateEditableMachineObject(MachineObjectType objectType, InventoryItem inventoryItem, int angle)
+	{
+		Transform objectToClone = null;
+		
+		switch(objectType)
+		{
+		case MachineObjectType.MediumDispensor:
+			// The all-zero quaternion is passed as the rotation here and in every case below; the
+			// real facing is applied afterwards by RotateTo(angle).
+			objectToClone = (Transform)Instantiate(GameObjects.Instance.Dispensor.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			break;
+			
+		case MachineObjectType.Conveyor:
+			objectToClone = (Transform)Instantiate(GameObjects.Instance.StraightConveyorBelt.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			break;
+			
+		// ConveyorLeft and ConveyorRight clone nothing, so objectToClone stays null for them.
+		case MachineObjectType.ConveyorLeft:
+			break;
+			
+		case MachineObjectType.ConveyorRight:
+			break;
+			
+		case MachineObjectType.Dumper:
+			objectToClone = (Transform)Instantiate(GameObjects.Instance.Dumper.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			break;
+			
+		case MachineObjectType.TwoWaySplitter:
+			objectToClone = (Transform)Instantiate(GameObjects.Instance.TwoWaySplitter.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			break;
+			
+		case MachineObjectType.RedSprayer:
+			objectToClone = (Transform)Instantiate(GameObjects.Instance.RedSprayer.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			break;
+			
+		case MachineObjectType.BlueSprayer:
+			objectToClone = (Transform)Instantiate(GameObjects.Instance.BlueSprayer.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			break;
+			
+		case MachineObjectType.GreenSprayer:
+			objectToClone = (Transform)Instantiate(GameObjects.Instance.GreenSprayer.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			break;
+			
+		case MachineObjectType.Combiner:
+			objectToClone = (Transform)Instantiate(GameObjects.Instance.Combiner.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			break;
+			
+		case MachineObjectType.Lift:
+			objectToClone = (Transform)Instantiate(GameObjects.Instance.Lift.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			break;
+			
+		case MachineObjectType.TwoWayConveyor:
+			objectToClone = (Transform)Instantiate(GameObjects.Instance.TwoWayConveyor.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			break;
+		
+		case MachineObjectType.Trampolene:
+			objectToClone = (Transform)Instantiate(GameObjects.Instance.Trampolene.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			break;
+		
+		case MachineObjectType.Cannon:
+			objectToClone = (Transform)Instantiate(GameObjects.Instance.Cannon.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			break;
+		
+		case MachineObjectType.Wrapper:
+			objectToClone = (Transform)Instantiate(GameObjects.Instance.Wrapper.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			break;
+            
+        case MachineObjectType.Teleport:
+            objectToClone = (Transform)Instantiate(GameObjects.Instance.Teleport.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+            break;
+            
+        case MachineObjectType.BossatronPathPiece:
+            {
+                objectToClone = (Transform)Instantiate(GameObjects.Instance.BossatronPath.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+            }
+            break;
+	
+		default:
+			DebugHelper.Log("MachineObjectFactory.CreateEditableMachineObject - default reached");
+			break;
+		}
+		
+		// This only logs; execution carries on, and the GetComponent call below is then made on a
+		// null reference.
+		if(null == objectToClone)
+		{
+			DebugHelper.Log("MachineObjectFactory.CreateEditableMachineObject - t = null object");
+		}
+		
+		// The prefab must carry a MachineObject component; if it does not, the "as" cast yields
+		// null and the next line fails.
+		editableMachineObject = objectToClone.GetComponent(typeof(MachineObject)) as MachineObject;
+		editableMachineObject.InventoryItem = inventoryItem;
+		editableMachineObject.MachineObjectType = objectType;
+		editableMachineObject.RotateTo(angle);
+	}
+	
+	/// <summary>
+	/// Adopts an existing part as the editable one without cloning it, so DestroyEditableItems will
+	/// destroy that same object.
+	/// </summary>
+	public void CreateEditableMachineObjectFromObject(MachineObject objectToCreateFrom)
+	{
+		editableMachineObject = objectToCreateFrom;
+	}
+	
+	/// <summary>
+	/// Does not clear the reference, so editableMachineObject still points at the destroyed part
+	/// until NullifyEditableObject is called.
+	/// </summary>
+	public void DestroyEditableItems()
+	{
+		if(null != editableMachineObject)
+		{
+			editableMachineObject.DestroyMe();
+		}
+	}
+	
+	/// <summary>
+	/// Forgets the part without destroying it, so the object stays in the scene.
+	/// </summary>
+	public void NullifyEditableObject()
+	{
+		editableMachineObject = null;
+	}
+}
