@@ -10,7 +10,7 @@ public class BlockCombiner : MonoBehaviour
     private int id;
     private int numberOfBlocksInBottle;
     float rateAtWhichBlocksAreAddedToBottle = 0.2f;
-    List<ShapeData> blocksWaitingToEnterBottle;
+    List<ShapeData> blocksWaitingToEnterBottle = new List<ShapeData>();
     float timer;
     Color nextBlockColor;
    
@@ -20,6 +20,19 @@ public class BlockCombiner : MonoBehaviour
         // readable.
         UpdateNumberOfRecievedBlocks(block);
         block.DestroyMe();
+    }
+
+    void Update()
+    {
+        // Releases the queued small cubes one at a time, one every rateAtWhichBlocksAreAddedToBottle seconds.
+        timer += Time.deltaTime;
+        if (timer < rateAtWhichBlocksAreAddedToBottle || blocksWaitingToEnterBottle.Count == 0)
+            return;
+        timer = 0;
+        ShapeData shape = blocksWaitingToEnterBottle[0];
+        blocksWaitingToEnterBottle.RemoveAt(0);
+        BroadcastMessage("CreateObject", shape);
+        Destroy(shape);
     }
 
     void UpdateColor(Block block)

@@ -48,9 +48,8 @@ public class BossATronWinsDialog : IGUIDialog {
 			
 			// The current level is torn down before loading, so two levels never exist at once.
 			GameManager.Instance.CurrentLevel.DestroyLevel();
-			// Level 34 is loaded directly; it must stay the boss level for this button to retry
-			// the same fight.
-			GameManager.Instance.LoadLevel( 34 );
+			// Level 51 is the boss level, so this button retries the same fight.
+			GameManager.Instance.LoadLevel( 51 );
 			
 			closeDialog = true;
 		}

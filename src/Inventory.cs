@@ -290,7 +290,7 @@ public class Inventory : MonoBehaviour, IGUIScreen
                 Rect lineRect2 = new Rect(mainRect.xMin + 130, mainRect.yMin + 320, 258, 7);
                 GUI.DrawTexture(lineRect2, lineTexture);
 
-                if (GameManager.Instance.CurrentLevel.LevelData.ThisLevelType == LevelData.LevelType.Editor)
+                if (GameManager.Instance.CurrentLevel.LevelData.ThisLevelType == LevelData.LevelType.LevelDesigner)
                 {
                     GUI.skin = skin;
                 }

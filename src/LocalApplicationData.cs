@@ -152,7 +152,8 @@ public class LocalApplicationData
             forceDefault = true;
         }
         
-        if ( forceDefault )
+        // Without a save file yet, the one default user the web player has too.
+        if ( forceDefault || !File.Exists( DataFile ) )
         {
             systemGuid = "demouser";
             users.Add( "demouser" );

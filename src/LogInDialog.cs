@@ -42,7 +42,7 @@ public class LogInDialog : IGUIDialog
 					{
 						return "Loading...";
 					}
-					else if(facebookUser.Status == FaceBookHelper.FacebookObjectStatus.Okay)
+					else if(facebookUser.Status == FaceBookHelper.FacebookObjectStatus.Loaded)
 					{
 						return facebookUser.UserName;
 					}

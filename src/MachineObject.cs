@@ -349,7 +349,7 @@ public class MachineObject : MonoBehaviour
             machineObjectState = MachineObjectState.Placed;
 
             //if its a design mode
-            if (GameManager.Instance.CurrentLevel.LevelData.ThisLevelType == LevelData.LevelType.Design && this.InventoryItem!=null)
+            if (GameManager.Instance.CurrentLevel.LevelData.ThisLevelType == LevelData.LevelType.LevelDesigner && this.InventoryItem!=null)
             {
                 // In design levels each placement adds the item's cost to the money spent.
                 GameManager.Instance.CurrentLevel.LevelData.CashSpent += (int)this.InventoryItem.Cost;

@@ -199,7 +199,7 @@ public class MainMenu : MonoBehaviour, IGUIScreen
     /// </summary>
     private void DrawLetterBox()
     {
-        if (UserServices.Instance.ServiceType == UserServices.UserServiceTypes.StandAlone)
+        if (UserServices.Instance.ServiceType == UserServices.UserServiceTypes.Standalone)
         {
             int filmTop = Screen.height / 2 - 225;
             int filmLeft = Screen.width / 2 - 300;

@@ -35,6 +35,14 @@ public partial class PuzzleModeCompleteDialog : FadeDialog {
         this.achievement = achievement;
     }
 
+    public void Initialise()
+    {
+        ttDialog = new TickerTape();
+        ttDialog.Initialise();
+        GUIManager.Instance.AddNotificationDialog(ttDialog);
+        needsInitialising = false;
+    }
+
     public override bool DrawGUI()
     {
 

@@ -164,6 +164,15 @@ public class TipArea : MonoBehaviour , IGUIScreen {
 	}
 	
 	
+	void Start()
+	{
+		// The panel runs along the bottom of the screen inside the margins, its buttons at its right end.
+		tipAreaBox = new Rect(sideMargin, Screen.height - bottomMargin - heightOfBox, Screen.width - 2 * sideMargin, heightOfBox);
+		closeBoxArea = new Rect(tipAreaBox.xMax - sideMargin - 80, tipAreaBox.y + bottomMargin, 80, heightOfBox - 2 * bottomMargin);
+		secondButtonArea = new Rect(closeBoxArea.x - sideMargin - 80, closeBoxArea.y, 80, closeBoxArea.height);
+		labelRect = new Rect(tipAreaBox.x + sideMargin, tipAreaBox.y, secondButtonArea.x - tipAreaBox.x - 2 * sideMargin, heightOfBox);
+	}
+
 	void Update()
 	{
 		

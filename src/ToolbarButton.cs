@@ -61,6 +61,11 @@ public class ToolbarButton : MonoBehaviour {
 		get{return size.y;}	
 	}
 	
+	public void SetTopLeftPosition(float x, float y)
+	{
+		OnScreenPosition = new Rect(x, y, size.x, size.y);
+	}
+	
 	/// <summary>
 	/// Flips the toggle state only for toggle buttons, and not when a subscriber set CancelToggle
 	/// during this press.

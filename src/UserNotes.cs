@@ -84,8 +84,8 @@ public class UserNotes : ScriptableObject
 				{
 					result += key.ToString() + "%" + ((Dictionary<int, int>)obj)[key].ToString() + ",";
 				}
-				// An empty dictionary leaves result as "", and Substring(0, -1) then throws.
-				result = result.Substring(0, result.Length - 1);
+				// Drops the last comma; an empty dictionary is written as an empty value.
+				result = result.TrimEnd(',');
 				break;
 			
 			case "System.Boolean":
@@ -134,7 +134,7 @@ public class UserNotes : ScriptableObject
 				
 			case "System.Collections.Generic.Dictionary`2[System.Int32,System.Int32]":
 				Dictionary<int, int> dictionaryRet = new Dictionary<int, int>();
-				String[] dictionaryParts = breakdown[2].Split(',');
+				String[] dictionaryParts = breakdown[2].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 				
 				foreach (String part in dictionaryParts)
 				{
