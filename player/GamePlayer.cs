@@ -18,13 +18,15 @@ public class GamePlayer
 		Engine.Reset();
 		Directory.CreateDirectory(dataPath);
 		Application.dataPath = dataPath;
+		// The folder stands for this machine's application data too, where the Standalone build keeps its save file.
+		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dataPath);
 		Engine.WebHandler = (url, fields) => Services.Post(url, fields);
 		Engine.ExternalCallHandler = Services.Canvas.ExternalCall;
 		Services.Canvas.SendMessage = (objectName, method, value) => GameObject.Find(objectName).SendMessage(method, value);
 		Engine.RegisterScene("Loader", Scenes.BuildLoader);
 		Engine.RegisterScene("MainScene", () => Scenes.BuildMainScene(facebook));
 		Engine.LoadScene("Loader");
-		Wait(1);
+		Wait(3);
 	}
 
 	public bool Quit

@@ -1,6 +1,7 @@
-// The start: `dotnet run --project player [--facebook] [--data DIR]`, then typed commands on standard input.
+// The start: `dotnet run --project player [--facebook] [--data DIR] [--log]`, then typed commands on standard input.
 using System;
 using System.IO;
+using UnityEngine;
 
 class Program
 {
@@ -10,6 +11,7 @@ class Program
 		int data = Array.IndexOf(args, "--data");
 		string dataPath = data >= 0 && data + 1 < args.Length ? args[data + 1]
 			: Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "machine-player");
+		Engine.EchoLog = Array.IndexOf(args, "--log") >= 0;
 		var player = new GamePlayer(facebook, dataPath);
 		Console.WriteLine("Type commands: show, click TEXT [#N], click X Y, type TEXT, point X Z, press BUTTON, axis NAME VALUE, wait SECONDS, quit");
 		string line;

@@ -248,6 +248,7 @@ public static class Scenes
 		tipArea.background = new Texture2D(600, 50);
 		tipArea.fadeHelper = go.AddComponent<FadeHelper>();
 		tipArea.typewriter = go.AddComponent<Typewriter>();
+		go.AddComponent<AudioSource>();
 	}
 
 	/// <summary>

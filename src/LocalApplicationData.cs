@@ -152,8 +152,7 @@ public class LocalApplicationData
             forceDefault = true;
         }
         
-        // Without a save file yet, the one default user the web player has too.
-        if ( forceDefault || !File.Exists( DataFile ) )
+        if ( forceDefault )
         {
             systemGuid = "demouser";
             users.Add( "demouser" );

@@ -28,7 +28,7 @@ namespace DataServices
 		public List<string[]> Calls = new List<string[]>();
 
 		public FacebookCanvas()
-			: this("1000001", "Sam", "Tester", "samtester", "session-1000001", "1000002", "1000003")
+			: this("1000001", "Sam", "Tester", "samt", "session-1000001", "1000002", "1000003")
 		{
 		}
 

@@ -28,7 +28,6 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Shader shader;
-		readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 
 		public Material(Shader shader)
 		{
@@ -41,37 +40,6 @@ namespace UnityEngine
 			color = source.color;
 			mainTexture = source.mainTexture;
 			shader = source.shader;
-			properties = new Dictionary<string, object>(source.properties);
-		}
-
-		public void SetColor(string propertyName, Color value)
-		{
-			if (propertyName == "_Color")
-				color = value;
-			else
-				properties[propertyName] = value;
-		}
-
-		public Color GetColor(string propertyName)
-		{
-			object value;
-			return propertyName == "_Color" ? color : properties.TryGetValue(propertyName, out value) ? (Color)value : Color.clear;
-		}
-
-		public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
-
-		public float GetFloat(string propertyName)
-		{
-			object value;
-			return properties.TryGetValue(propertyName, out value) ? (float)value : 0;
-		}
-
-		public void SetTexture(string propertyName, Texture value)
-		{
-			if (propertyName == "_MainTex")
-				mainTexture = value;
-			else
-				properties[propertyName] = value;
 		}
 	}
 
@@ -111,12 +79,6 @@ namespace UnityEngine
 			set { material = value.Length > 0 ? value[0] : null; }
 		}
 
-		public Material[] sharedMaterials
-		{
-			get { return new[] { sharedMaterial }; }
-			set { sharedMaterial = value.Length > 0 ? value[0] : null; }
-		}
-
 		public Bounds bounds
 		{
 			get { return new Bounds(transform.position, transform.lossyScale); }
@@ -129,7 +91,6 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		public bool useWorldSpace = true;
 		internal Vector3[] positions = new Vector3[2];
 		internal float startWidth = 1, endWidth = 1;
 		internal Color startColor = Color.white, endColor = Color.white;
@@ -187,17 +148,11 @@ namespace UnityEngine
 
 		public float length { get { return clip.length; } }
 
-		public float normalizedTime
-		{
-			get { return clip.length > 0 ? time / clip.length : 1; }
-			set { time = value * clip.length; }
-		}
 	}
 
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
@@ -213,17 +168,6 @@ namespace UnityEngine
 				this.clip = clip;
 		}
 
-		public void RemoveClip(string clipName)
-		{
-			states.Remove(clipName);
-		}
-
-		public AnimationClip GetClip(string name)
-		{
-			AnimationState s;
-			return states.TryGetValue(name, out s) ? s.clip : null;
-		}
-
 		public AnimationState this[string name]
 		{
 			get
@@ -232,8 +176,6 @@ namespace UnityEngine
 				return states.TryGetValue(name, out s) ? s : null;
 			}
 		}
-
-		public int GetClipCount() { return states.Count; }
 
 		public IEnumerator GetEnumerator() { return states.Values.ToList().GetEnumerator(); }
 
@@ -268,9 +210,6 @@ namespace UnityEngine
 			s.enabled = true;
 			return true;
 		}
-
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 
 		public void Stop()
 		{
@@ -348,12 +287,6 @@ namespace UnityEngine
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0, 0), new Keyframe(timeEnd, valueEnd, 0, 0));
 		}
 
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float tangent = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0;
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0));
-		}
-
 		// Hermite interpolation between the keys around the time; clamped outside them.
 		public float Evaluate(float time)
 		{
@@ -389,8 +322,6 @@ namespace UnityEngine
 		public float maxVolume = 1;
 		public float pitch = 1;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 		bool playing;
 		float startedAt;
 
@@ -426,9 +357,7 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool emit = true;
-		public float minEnergy = 3;
 		public float maxEnergy = 3;
-		public float minEmission = 50;
 		public float maxEmission = 50;
 		float aliveUntil;
 		bool hadParticles;
@@ -445,11 +374,6 @@ namespace UnityEngine
 		{
 			if (count > 0)
 				Emit();
-		}
-
-		public void ClearParticles()
-		{
-			aliveUntil = Time.time;
 		}
 
 		internal void Tick()
@@ -476,12 +400,6 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60;
 		public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0);
-		public bool orthographic;
-		public float orthographicSize = 5;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000;
-		public float depth;
-		public int cullingMask = -1;
 
 		// The first enabled camera tagged MainCamera.
 		public static Camera main
@@ -494,6 +412,5 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		public float intensity = 1;
-		public float range = 10;
 	}
 }

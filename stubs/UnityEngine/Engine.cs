@@ -56,6 +56,7 @@ namespace UnityEngine
 		internal static List<PendingInvoke> invokes = new List<PendingInvoke>();
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static string pendingScene;
+		static int pendingFrame;
 		static AsyncOperation pendingOperation;
 		static bool building;
 		static float physicsTime;
@@ -88,7 +89,6 @@ namespace UnityEngine
 			OpenedUrls.Clear();
 			Log.Clear();
 			Exceptions.Clear();
-			EchoLog = false;
 			Drawn = new List<DrawnControl>();
 			Tooltip = "";
 			WebHandler = null;
@@ -179,14 +179,10 @@ namespace UnityEngine
 			Physics.pointAt = new Vector2(x, z);
 		}
 
-		public static void PointAt(float? x, float? z = null)
+		// null: the mouse aims at nothing.
+		public static void PointAt(Vector2? xz)
 		{
-			Physics.pointAt = x.HasValue && z.HasValue ? new Vector2(x.Value, z.Value) : (Vector2?)null;
-		}
-
-		public static void ClearPoint()
-		{
-			Physics.pointAt = null;
+			Physics.pointAt = xz;
 		}
 
 		public static void Frame()
@@ -266,7 +262,7 @@ namespace UnityEngine
 			ProcessDestroys();
 			Input.EndFrame();
 
-			if (pendingScene != null)
+			if (pendingScene != null && frameCount > pendingFrame)
 			{
 				string name = pendingScene;
 				AsyncOperation op = pendingOperation;
@@ -421,13 +417,13 @@ namespace UnityEngine
 			if (go != null)
 			{
 				if (go.transform.parent != null)
-					go.transform.parent.children.Remove(go.transform);
+					go.transform.parent.children.RemoveAll(t => ReferenceEquals(t, go.transform));
 				foreach (Transform t in go.transform.SelfAndDescendants().ToList())
 				{
 					foreach (Component c in t.gameObject.components.ToArray())
 						DestroyComponent(c, callbacks && t.gameObject.activeInHierarchy);
+					objects.RemoveAll(o => ReferenceEquals(o, t.gameObject));
 					t.gameObject.destroyed = true;
-					objects.Remove(t.gameObject);
 				}
 				return;
 			}
@@ -440,7 +436,7 @@ namespace UnityEngine
 					return;
 				}
 				DestroyComponent(component, callbacks && component.gameObject.activeInHierarchy);
-				component.gameObject.components.Remove(component);
+				component.gameObject.components.RemoveAll(c => ReferenceEquals(c, component));
 				return;
 			}
 			if (callbacks)
@@ -819,9 +815,11 @@ namespace UnityEngine
 
 		// ---- levels ----
 
+		// The scene is built at the end of the next frame.
 		internal static void RequestScene(string name, AsyncOperation op)
 		{
 			pendingScene = name;
+			pendingFrame = frameCount;
 			pendingOperation = op;
 		}
 	}

@@ -253,7 +253,7 @@ namespace UnityEngine
 			angle %= 360;
 			if (angle < 0)
 				angle += 360;
-			if (angle > 359.9995f)
+			if (angle > 359.9995f || angle == 0)
 				angle = 0;
 			return angle;
 		}
@@ -524,7 +524,6 @@ namespace UnityEngine
 
 		public static bool operator !=(Color a, Color b) { return !(a == b); }
 
-		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
 
 		public override bool Equals(object other)
 		{
@@ -539,34 +538,6 @@ namespace UnityEngine
 		public override string ToString()
 		{
 			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
-	}
-
-	public struct Color32
-	{
-		public byte r;
-		public byte g;
-		public byte b;
-		public byte a;
-
-		public Color32(byte r, byte g, byte b, byte a)
-		{
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			this.a = a;
-		}
-
-		public static implicit operator Color32(Color c)
-		{
-			return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-		}
-
-		static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255); }
-
-		public override string ToString()
-		{
-			return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a);
 		}
 	}
 

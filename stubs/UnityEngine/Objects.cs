@@ -22,8 +22,6 @@ namespace UnityEngine
 			set { m_name = value; }
 		}
 
-		public int GetInstanceID() { return id; }
-
 		internal static int NewId() { return ++nextId; }
 
 		internal static bool IsNull(Object o)
@@ -45,10 +43,9 @@ namespace UnityEngine
 
 		public override bool Equals(object other)
 		{
-			Object o = other as Object;
-			if (other != null && o == null && !(other is Object))
+			if (other != null && !(other is Object))
 				return false;
-			return this == o;
+			return this == (Object)other;
 		}
 
 		public override int GetHashCode() { return id; }
@@ -85,13 +82,6 @@ namespace UnityEngine
 			Engine.MarkDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (IsNull(obj))
-				return;
-			Engine.DestroyNow(obj, true);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
@@ -124,15 +114,6 @@ namespace UnityEngine
 			return Engine.TypedArray<Object>(type, found);
 		}
 
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
-		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			return (T[])FindObjectsOfType(typeof(T));
-		}
 	}
 
 	public sealed class GameObject : Object
@@ -196,14 +177,6 @@ namespace UnityEngine
 				return;
 			bool was = activeInHierarchy;
 			activeSelfFlag = value;
-			Engine.ActiveChanged(this, was);
-		}
-
-		public void SetActiveRecursively(bool state)
-		{
-			bool was = activeInHierarchy;
-			foreach (Transform t in m_transform.SelfAndDescendants())
-				t.gameObject.activeSelfFlag = state;
 			Engine.ActiveChanged(this, was);
 		}
 
@@ -373,18 +346,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.LiveObjects().Where(go => go.tag == tag && go.activeInHierarchy && !go.IsPrefab).ToArray();
-		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -487,8 +448,6 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool started;
 
-		public bool useGUILayout = true;
-
 		// Instantiate: a script copy is made fresh (its own field initialisers), then its serialised fields are copied.
 		internal override Component CreateCopy()
 		{
@@ -515,60 +474,10 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			var routine = m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null) as IEnumerator;
+			var routine = Engine.Invoke(this, m, m.GetParameters().Length == 1 ? new[] { value } : null) as IEnumerator;
 			if (routine == null)
 				return null;
 			return Engine.StartCoroutine(this, routine, methodName);
-		}
-
-		public Coroutine StartCoroutine_Auto(IEnumerator routine)
-		{
-			return StartCoroutine(routine);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			Engine.StopCoroutines(this, c => c.methodName == methodName);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Engine.StopCoroutines(this, c => c.routine == routine);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			Engine.StopCoroutines(this, c => c == routine);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this, c => true);
-		}
-
-		public void Invoke(string methodName, float time)
-		{
-			Engine.invokes.Add(new Engine.PendingInvoke { owner = this, method = methodName, time = Time.time + time });
-		}
-
-		public void CancelInvoke()
-		{
-			Engine.invokes.RemoveAll(i => i.owner == (object)this);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			Engine.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.invokes.Exists(i => i.owner == (object)this && i.method == methodName);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 

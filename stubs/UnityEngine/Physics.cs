@@ -217,38 +217,63 @@ namespace UnityEngine
 				var normals = new Dictionary<Collider, Vector3>();
 				Vector3 before = body.velocity;
 				bool grounded = false;
+				List<Collider> solids = own.Count == 0 ? new List<Collider>()
+					: colliders.Where(c => !c.isTrigger && owner[c] != body).ToList();
+				// A box it already overlaps pushes it out along the axis of least penetration. Of two moving
+				// bodies only the upper one gives way, and never downwards, so none is pushed into the ground.
+				foreach (Collider solid in solids)
+				{
+					if (solid.destroyed)
+						continue;
+					Bounds box = BodyBounds(own), other = solid.bounds;
+					if (!Overlap(box, other))
+						continue;
+					Rigidbody otherBody = owner[solid];
+					bool moving = otherBody != null && !otherBody.isKinematic;
+					float dy = box.center.y - other.center.y;
+					if (moving && (dy < -1e-4f || (dy <= 1e-4f && body.id < otherBody.id)))
+						continue;
+					int axis = 0;
+					float best = float.PositiveInfinity, sign = 1;
+					for (int a = 0; a < 3; a++)
+					{
+						float up = other.max[a] - box.min[a], down = box.max[a] - other.min[a];
+						if (moving && a == 1)
+							down = float.PositiveInfinity;
+						if (Math.Min(up, down) < best)
+						{
+							best = Math.Min(up, down);
+							axis = a;
+							sign = up < down ? 1 : -1;
+						}
+					}
+					grounded |= PushOut(body, axis, sign * best, sign, solid, touched, normals);
+				}
+				// Then it moves one axis at a time; a box it runs into stops it at that box's face.
 				foreach (int axis in new[] { 1, 0, 2 })
 				{
 					float move = body.velocity[axis] * dt;
 					if (move == 0)
 						continue;
 					bool positive = move > 0;
+					var clear = new List<Collider>();
+					if (own.Count > 0)
+					{
+						Bounds start = BodyBounds(own);
+						clear = solids.Where(c => !c.destroyed && !Overlap(start, c.bounds)).ToList();
+					}
 					Vector3 p = body.transform.position;
 					p[axis] += move;
 					body.transform.position = p;
-					if (own.Count == 0)
-						continue;
-					foreach (Collider solid in colliders)
+					foreach (Collider solid in clear)
 					{
-						if (solid.isTrigger || owner[solid] == body || solid.destroyed)
+						if (solid.destroyed)
 							continue;
-						Bounds box = BodyBounds(own);
-						Bounds other = solid.bounds;
+						Bounds box = BodyBounds(own), other = solid.bounds;
 						if (!Overlap(box, other))
 							continue;
 						float shift = positive ? other.min[axis] - box.max[axis] : other.max[axis] - box.min[axis];
-						p = body.transform.position;
-						p[axis] += shift;
-						body.transform.position = p;
-						Vector3 v = body.velocity;
-						v[axis] = 0;
-						body.velocity = v;
-						Vector3 normal = Vector3.zero;
-						normal[axis] = positive ? -1 : 1;
-						normals[solid] = normal;
-						touched.Add(solid);
-						if (axis == 1 && !positive)
-							grounded = true;
+						grounded |= PushOut(body, axis, shift, positive ? -1 : 1, solid, touched, normals);
 					}
 				}
 				if (grounded)
@@ -291,6 +316,23 @@ namespace UnityEngine
 					SendTrigger("OnTriggerExit", pair.Item1, pair.Item2, pair.Item2.attachedRigidbody);
 			}
 			triggerPairs = pairs;
+		}
+
+		// Moves the body along one axis out of a box and stops its motion into that box; true when it now rests on it.
+		static bool PushOut(Rigidbody body, int axis, float shift, float sign, Collider solid, HashSet<Collider> touched, Dictionary<Collider, Vector3> normals)
+		{
+			Vector3 p = body.transform.position;
+			p[axis] += shift;
+			body.transform.position = p;
+			Vector3 v = body.velocity;
+			if (v[axis] * sign < 0)
+				v[axis] = 0;
+			body.velocity = v;
+			Vector3 normal = Vector3.zero;
+			normal[axis] = sign;
+			normals[solid] = normal;
+			touched.Add(solid);
+			return axis == 1 && sign > 0;
 		}
 
 		static Bounds BodyBounds(List<Collider> own)

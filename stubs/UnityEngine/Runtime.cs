@@ -86,7 +86,7 @@ namespace UnityEngine
 			Debug.Log("Application.OpenURL " + url);
 		}
 
-		// Loads at the end of the current frame.
+		// Loads at the end of the next frame.
 		public static void LoadLevel(string name)
 		{
 			Engine.RequestScene(name, null);

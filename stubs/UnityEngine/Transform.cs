@@ -38,7 +38,7 @@ namespace UnityEngine
 			Vector3 s = lossyScale;
 			bool was = gameObject.activeInHierarchy;
 			if (m_parent != null)
-				m_parent.children.Remove(this);
+				m_parent.children.RemoveAll(t => ReferenceEquals(t, this));
 			m_parent = newParent;
 			if (newParent != null)
 				newParent.children.Add(this);
