@@ -87,6 +87,12 @@ public class GamePlayer
 				Engine.SetAxis(words[1], a);
 				Engine.Frame();
 				return "";
+			case "scroll":
+				if (words.Length != 2 || !TryNumber(words[1], out a))
+					return "usage: scroll PIXELS";
+				Engine.Scroll(a);
+				Engine.Frame();
+				return "";
 			case "wait":
 				if (words.Length != 2 || !TryNumber(words[1], out a))
 					return "usage: wait SECONDS";
@@ -96,7 +102,7 @@ public class GamePlayer
 				Engine.QuitRequested = true;
 				return "";
 			default:
-				return "unknown command '" + words[0] + "' (show, click, type, point, press, axis, wait, quit)";
+				return "unknown command '" + words[0] + "' (show, click, type, point, press, axis, scroll, wait, quit)";
 		}
 	}
 

@@ -108,7 +108,8 @@ public static class Prefabs
 	}
 
 	/// <summary>
-	/// Two cells in a line: the belt carries blocks forward and the front cell sprays them.
+	/// Two cells in a line: the belt carries blocks forward and the front cell sprays them. The nozzle
+	/// over the front cell, above the blocks, looks ahead for anything in the way of the spray.
 	/// </summary>
 	public static GameObject Sprayer(string name, Color color)
 	{
@@ -118,6 +119,10 @@ public static class Prefabs
 		Belt(machine, new Vector3(0, 0, 1), 0, false);
 		GameObject trigger = Trigger(machine, "SprayerTrigger", new Vector3(0, 0, 1), new Vector3(0.8f, 0.6f, 0.8f));
 		trigger.AddComponent<SprayerTrigger>();
+		GameObject nozzle = Child(machine, "SprayerSpray", new Vector3(0, 0.9f, 1));
+		nozzle.AddComponent<ParticleEmitter>();
+		nozzle.AddComponent<ParticleAnimator>();
+		nozzle.AddComponent<SprayerSpray>();
 		Engine.MarkPrefab(machine);
 		return machine;
 	}
@@ -212,7 +217,7 @@ public static class Prefabs
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject line = Child(machine, "Line" + i, Vector3.zero);
-			line.AddComponent<LineRenderer>();
+			line.AddComponent<LineRenderer>().SetVertexCount(5);
 			LineRenderHelper helper = line.AddComponent<LineRenderHelper>();
 			helper.numberOfPositionsInLineRenderer = 5;
 			helper.index = i;
@@ -229,8 +234,9 @@ public static class Prefabs
 	}
 
 	/// <summary>
-	/// Drives round the level 51 track (centre lines of its two-wide path pieces, from where
-	/// LevelManager puts it) and ends where the inner track stops.
+	/// Drives round the level 51 track (centre lines of its two-wide path pieces; the first target
+	/// straight ahead of where LevelManager puts it, x 4.55, else RailsMover turns almost a full
+	/// circle before it moves) and ends where the inner track stops.
 	/// </summary>
 	public static GameObject Bossatron()
 	{
@@ -238,7 +244,7 @@ public static class Prefabs
 		boss.AddComponent<RailsMover>();
 		boss.AddComponent<MoveTargets>().targets = new Vector3[]
 		{
-			new Vector3(4.5f, 0.01f, 6.5f),
+			new Vector3(4.55f, 0.01f, 6.5f),
 			new Vector3(-5.5f, 0.01f, 6.5f),
 			new Vector3(-5.5f, 0.01f, -5.5f),
 			new Vector3(0.5f, 0.01f, -5.5f),

@@ -13,7 +13,7 @@ class Program
 			: Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "machine-player");
 		Engine.EchoLog = Array.IndexOf(args, "--log") >= 0;
 		var player = new GamePlayer(facebook, dataPath);
-		Console.WriteLine("Type commands: show, click TEXT [#N], click X Y, type TEXT, point X Z, press BUTTON, axis NAME VALUE, wait SECONDS, quit");
+		Console.WriteLine("Type commands: show, click TEXT [#N], click X Y, type TEXT, point X Z, press BUTTON, axis NAME VALUE, scroll PIXELS, wait SECONDS, quit");
 		string line;
 		while (!player.Quit && (line = Console.ReadLine()) != null)
 		{

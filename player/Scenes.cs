@@ -14,7 +14,7 @@ public static class Scenes
 	public static void BuildMainScene(bool facebook)
 	{
 		new GameObject("GameManager").AddComponent<GameManager>();
-		new GameObject("GUIManager").AddComponent<GUIManager>();
+		new GameObject("GUIManager").AddComponent<GUIManager>().skin = Skin(400, 250);
 		new GameObject("FadeController").AddComponent<FadeController>();
 		BuildTuneHandler();
 		new GameObject("EnvironmentalSystem").AddComponent<EnvironmentalSystem>();
@@ -26,7 +26,7 @@ public static class Scenes
 		BuildPauseScreen();
 		BuildInventory();
 		BuildToolbar(0, new Toolbar.ButtonTypes[] { Toolbar.ButtonTypes.AddNewButton, Toolbar.ButtonTypes.EditButton, Toolbar.ButtonTypes.DeleteButton, Toolbar.ButtonTypes.PlayButton, Toolbar.ButtonTypes.FastForwardButton, Toolbar.ButtonTypes.PauseButton });
-		BuildToolbar(1, new Toolbar.ButtonTypes[] { Toolbar.ButtonTypes.AddNewButton, Toolbar.ButtonTypes.EditButton, Toolbar.ButtonTypes.DeleteButton, Toolbar.ButtonTypes.LockButton, Toolbar.ButtonTypes.RaiseBlocksButton, Toolbar.ButtonTypes.LowerBlocksButton, Toolbar.ButtonTypes.TestLevelButton, Toolbar.ButtonTypes.PauseButton });
+		BuildToolbar(1, new Toolbar.ButtonTypes[] { Toolbar.ButtonTypes.AddNewButton, Toolbar.ButtonTypes.EditButton, Toolbar.ButtonTypes.DeleteButton, Toolbar.ButtonTypes.LockButton, Toolbar.ButtonTypes.RaiseBlocksButton, Toolbar.ButtonTypes.LowerBlocksButton, Toolbar.ButtonTypes.PlayButton, Toolbar.ButtonTypes.TestLevelButton, Toolbar.ButtonTypes.PauseButton });
 		new GameObject("TutorialSystem").AddComponent<TutorialSystem>().circleTexture = new Texture2D(85, 63);
 		BuildTipArea();
 		new GameObject("PlayGrid").AddComponent<PlayGrid>();

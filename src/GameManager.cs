@@ -441,10 +441,13 @@ public class GameManager : MonoBehaviour
 	{
 		if (Inventory.Instance.Visible)
 		{
-			// Closing the inventory sets its own closing state, so MainMenu is entered again.
+			// Closing the inventory sets its own closing state, so MainMenu is entered again unless that state was it.
 			Inventory.Instance.Visible = false;
-			StateManager.CurrentGameState = StateManager.GameState.MainMenu;
-			return;
+			if (StateManager.CurrentGameState != StateManager.GameState.MainMenu)
+			{
+				StateManager.CurrentGameState = StateManager.GameState.MainMenu;
+				return;
+			}
 		}
 
 		if (currentLevel != null)

@@ -152,6 +152,11 @@ public class LevelManager : ScriptableObject
         foreach (string inv in inventoryItems) 
         {
             string inventoryItem = inv;
+            // The designer's level with every part locked has no stock, so the section is empty.
+            if (inventoryItem == "")
+            {
+                continue;
+            }
             string[] invParts = inventoryItem.Split(',');
             ld.AddInventoryItemData((MachineObjectFactory.MachineObjectType)Enum.Parse(typeof(MachineObjectFactory.MachineObjectType), invParts[0]),Convert.ToInt32(invParts[1]));
            
@@ -178,6 +183,11 @@ public class LevelManager : ScriptableObject
             foreach (string bp in blockParts) 
             {
                 string blockPart = bp;
+                // A designer's level tested before any block was chosen asks for none.
+                if (blockPart == "")
+                {
+                    continue;
+                }
                 string[] key = blockPart.Split (',');
                 ShapeCreator.ShapeTypes shapeType =  (ShapeCreator.ShapeTypes)Enum.Parse (typeof(ShapeCreator.ShapeTypes), key [0]);
                 int shapeSize = Convert.ToInt32 (key [1]);

@@ -76,8 +76,9 @@ public partial class PuzzleModeCompleteDialog : FadeDialog {
 
             if (GUI.Button(rct, "Main Menu"))
             {
-                // With an achievement, the next step is left to AchievementDialog and the game
-                // state is not changed here; that dialog is only shown for Facebook users.
+                UpdateNotes();
+                // With an achievement, Facebook users go on to AchievementDialog, which returns
+                // them to the menu; other users go straight to the menu.
                 if (achievement != AchievementDialog.Achievements.None)
                 {
                     if (UserServices.Instance.ServiceType == UserServices.UserServiceTypes.Facebook)
@@ -86,6 +87,10 @@ public partial class PuzzleModeCompleteDialog : FadeDialog {
                         ceva.CurrentAchievment = achievement;
                         ceva.NextDialog = null;
                         GUIManager.Instance.AddDialog(ceva);
+                    }
+                    else
+                    {
+                        GameManager.Instance.StateManager.CurrentGameState = StateManager.GameState.MainMenu;
                     }
                 }
                 else

@@ -40,7 +40,6 @@ public class TutorialSystem : MonoBehaviour, IGUIScreen {
 	private	bool	tutorialSkipped 			= false;
 	private	bool	inventorySectionSkipped		= false;
 	
-	public	bool	GameStarted					= false;
 	public bool		StageOneExplained			= false;
 
 	// Use this for initialization
@@ -64,7 +63,7 @@ public class TutorialSystem : MonoBehaviour, IGUIScreen {
 
 		if(tutorialNumber == 2) {
 			drawCircle = false;
-			GameStarted = false;
+			GameManager.Instance.GameStarted = false;
 			tutorial = 2;
 			step = 0;
 		}
@@ -72,7 +71,7 @@ public class TutorialSystem : MonoBehaviour, IGUIScreen {
 		if(tutorialNumber == 3) {
 			t3overrideTriggered = false;
 			drawCircle = false;
-			GameStarted = false;
+			GameManager.Instance.GameStarted = false;
 			tutorial = 3;
 			step = 0;
 		}
@@ -231,7 +230,7 @@ public class TutorialSystem : MonoBehaviour, IGUIScreen {
 
 		// Clears the state of any earlier run so the opening question and the resume point after
 		// "No" start fresh.
-		GameStarted				= false;
+		GameManager.Instance.GameStarted = false;
 		tutorialSkipped 		= false;
 		StageOneExplained		= false;
 		step 					= 0;		
@@ -585,11 +584,10 @@ public class TutorialSystem : MonoBehaviour, IGUIScreen {
 		GameManager.Instance.DisableSelection = false;
 		GameManager.Instance.ForceMachineObjectToSetStateAsPlaying = false;
 
-		ToolbarButtonOverride();
+		ReenableToolbarButtons();
 
 		TipArea.Instance.Show("Congratulations!  You have completed the tutorial.\nI'll be back to give you some more tips later.\nHave fun with the game.");
-		// Set after ToolbarButtonOverride has run with tutorial still 1. With tutorial at 0 no
-		// further circles are drawn and the toolbar is no longer overridden.
+		// With tutorial at 0 no further circles are drawn and the toolbar is no longer overridden.
 		tutorial = 0;
 
 	}
@@ -597,8 +595,8 @@ public class TutorialSystem : MonoBehaviour, IGUIScreen {
 	
 	void TutorialOneStepTwentyThree() {
 
-		// Step 24 is outside the step < 24 range in ToolbarButtonOverride, so the call below
-		// leaves the toolbar as it is.
+		// Step 24 is outside the step < 24 range in ToolbarButtonOverride, which leaves the toolbar
+		// alone until Help resumes the tutorial.
 		step = 24;
 
 		// Marks the skip so that pressing Help later clears the level before resuming. The guard
@@ -611,7 +609,7 @@ public class TutorialSystem : MonoBehaviour, IGUIScreen {
 		GameManager.Instance.DisablePlacement = false;
 		GameManager.Instance.DisableRotation = false;
 		GameManager.Instance.DisableSelection = false;
-		ToolbarButtonOverride();
+		ReenableToolbarButtons();
 
 		// Resumes where the player left off: at the inventory steps if the dispenser and dumper
 		// were already explained, otherwise from the start.
@@ -789,7 +787,7 @@ public class TutorialSystem : MonoBehaviour, IGUIScreen {
 	}
 
 	/// <summary>
-	/// Turns on every toolbar button except Fast Forward, which is set unclickable.
+	/// Turns on every toolbar button.
 	/// </summary>
 	void ReenableToolbarButtons() {
 
@@ -801,7 +799,7 @@ public class TutorialSystem : MonoBehaviour, IGUIScreen {
 		Toolbar.Instance(GameManager.Instance.CurrentToolbar).ChangeButtonsClickability(Toolbar.ButtonTypes.PlayButton, true);
 		Toolbar.Instance(GameManager.Instance.CurrentToolbar).ChangeButtonsClickability(Toolbar.ButtonTypes.RaiseBlocksButton, true);
 		Toolbar.Instance(GameManager.Instance.CurrentToolbar).ChangeButtonsClickability(Toolbar.ButtonTypes.TestLevelButton, true);
-		Toolbar.Instance(GameManager.Instance.CurrentToolbar).ChangeButtonsClickability(Toolbar.ButtonTypes.FastForwardButton, false);
+		Toolbar.Instance(GameManager.Instance.CurrentToolbar).ChangeButtonsClickability(Toolbar.ButtonTypes.FastForwardButton, true);
 	}
 	
 }

@@ -298,6 +298,11 @@ public class UserLevelsServices : ScriptableObject
 				break;
 			}
 		}
+		else
+		{
+			// The list is loaded again to show the new rating and the played tick.
+			this.haveCommunityLevelsBeenLoaded = false;
+		}
 	}
 
 }

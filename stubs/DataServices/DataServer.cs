@@ -33,7 +33,7 @@ namespace DataServices
 
 		public float Rating
 		{
-			get { return Ratings.Count == 0 ? 0 : (float)Ratings.Values.Average(); }
+			get { return Ratings.Count == 0 ? -1 : (float)Ratings.Values.Average(); }
 		}
 	}
 

@@ -271,6 +271,7 @@ namespace UnityEngine
 		}
 	}
 
+	[Serializable]
 	public class AnimationCurve
 	{
 		public Keyframe[] keys;

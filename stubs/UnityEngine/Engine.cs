@@ -37,13 +37,6 @@ namespace UnityEngine
 
 		public static float Time { get { return UnityEngine.Time.time; } }
 
-		internal class PendingInvoke
-		{
-			public MonoBehaviour owner;
-			public string method;
-			public float time;
-		}
-
 		class PendingDestroy
 		{
 			public Object obj;
@@ -53,7 +46,6 @@ namespace UnityEngine
 		static List<GameObject> objects = new List<GameObject>();
 		static List<PendingDestroy> destroyQueue = new List<PendingDestroy>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
-		internal static List<PendingInvoke> invokes = new List<PendingInvoke>();
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static string pendingScene;
 		static int pendingFrame;
@@ -78,7 +70,6 @@ namespace UnityEngine
 			objects.Clear();
 			destroyQueue.Clear();
 			coroutines.Clear();
-			invokes.Clear();
 			scenes.Clear();
 			pendingScene = null;
 			pendingOperation = null;
@@ -124,7 +115,6 @@ namespace UnityEngine
 					DestroyNow(go, true);
 			}
 			Application.loadedLevelName = name;
-			UnityEngine.Time.levelLoadTime = UnityEngine.Time.time;
 			building = true;
 			try
 			{
@@ -150,7 +140,6 @@ namespace UnityEngine
 		{
 			GUI.pendingClick = new Vector2(x, y);
 			GUI.mouse = new Vector2(x, y);
-			Input.pendingMouseClick = true;
 		}
 
 		// The mouse wheel over the scroll view under the mouse (positive scrolls the content up, in pixels).
@@ -209,7 +198,6 @@ namespace UnityEngine
 			}
 
 			ResumeCoroutines();
-			RunInvokes();
 
 			foreach (GameObject go in LiveObjects())
 			{
@@ -231,11 +219,6 @@ namespace UnityEngine
 				physicsTime -= fixedStep;
 				float frameDelta = UnityEngine.Time.deltaTime;
 				UnityEngine.Time.deltaTime = fixedStep;
-				foreach (MonoBehaviour b in Behaviours())
-				{
-					if (b.started && Runs(b))
-						CallMessage(b, "FixedUpdate");
-				}
 				Physics.Step(fixedStep);
 				UnityEngine.Time.deltaTime = frameDelta;
 			}
@@ -260,7 +243,6 @@ namespace UnityEngine
 			Tooltip = GUI.tooltip;
 
 			ProcessDestroys();
-			Input.EndFrame();
 
 			if (pendingScene != null && frameCount > pendingFrame)
 			{
@@ -457,10 +439,7 @@ namespace UnityEngine
 			}
 			c.destroyed = true;
 			if (b != null)
-			{
 				coroutines.RemoveAll(co => co.owner == (object)b);
-				invokes.RemoveAll(i => i.owner == (object)b);
-			}
 		}
 
 		// ---- Instantiate ----
@@ -546,21 +525,20 @@ namespace UnityEngine
 				if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true))
 					continue;
 				object value;
-				if (CopyValue(f.GetValue(source), f.FieldType, map, 0, out value))
+				if (CopyValue(f.GetValue(source), map, 0, out value))
 					f.SetValue(target, value);
 			}
 		}
 
-		static bool CopyValue(object value, Type declared, Dictionary<Object, Object> map, int depth, out object result)
+		static bool CopyValue(object value, Dictionary<Object, Object> map, int depth, out object result)
 		{
 			result = value;
 			if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum)
 				return true;
-			Object o = value as Object;
-			if (o != null)
+			if (value is Object)
 			{
 				Object mapped;
-				if (map.TryGetValue(o, out mapped))
+				if (map.TryGetValue((Object)value, out mapped))
 					result = mapped;
 				return true;
 			}
@@ -572,7 +550,7 @@ namespace UnityEngine
 				for (int i = 0; i < source.Length; i++)
 				{
 					object element;
-					CopyValue(source.GetValue(i), type.GetElementType(), map, depth + 1, out element);
+					CopyValue(source.GetValue(i), map, depth + 1, out element);
 					array.SetValue(element, i);
 				}
 				result = array;
@@ -584,7 +562,7 @@ namespace UnityEngine
 				foreach (object item in (IList)value)
 				{
 					object element;
-					CopyValue(item, type.GetGenericArguments()[0], map, depth + 1, out element);
+					CopyValue(item, map, depth + 1, out element);
 					list.Add(element);
 				}
 				result = list;
@@ -592,14 +570,14 @@ namespace UnityEngine
 			}
 			if (type.IsValueType && type.Namespace == "UnityEngine")
 				return true;
-			if (type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && depth < 7)
+			if (type.IsDefined(typeof(SerializableAttribute), false) && !(type.Namespace ?? "").StartsWith("System") && depth < 7)
 			{
 				object copy = type.IsValueType ? value : Activator.CreateInstance(type, true);
 				foreach (FieldInfo f in AllFields(type, null))
 				{
 					object fieldValue;
 					if (!f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
-						&& CopyValue(f.GetValue(value), f.FieldType, map, depth + 1, out fieldValue))
+						&& CopyValue(f.GetValue(value), map, depth + 1, out fieldValue))
 						f.SetValue(copy, fieldValue);
 				}
 				result = copy;
@@ -670,7 +648,7 @@ namespace UnityEngine
 			object result = Invoke(target, m, m.GetParameters().Length == 1 ? new[] { value } : null);
 			IEnumerator routine = result as IEnumerator;
 			if (routine != null && target is MonoBehaviour)
-				StartCoroutine((MonoBehaviour)target, routine, null);
+				StartCoroutine((MonoBehaviour)target, routine);
 			return true;
 		}
 
@@ -717,31 +695,19 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
 
-		// ---- coroutines and Invoke ----
+		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (!owner.gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			var c = new Coroutine { owner = owner, routine = routine };
 			coroutines.Add(c);
 			Step(c);
 			return c;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-			{
-				if (c.owner == (object)owner && match(c))
-				{
-					c.finished = true;
-					coroutines.Remove(c);
-				}
-			}
 		}
 
 		static void Step(Coroutine c)
@@ -768,7 +734,7 @@ namespace UnityEngine
 			if (y is WaitForSeconds)
 				c.resumeTime = UnityEngine.Time.time + ((WaitForSeconds)y).seconds;
 			else if (y is IEnumerator)
-				c.waitFor = StartCoroutine(c.owner, (IEnumerator)y, null);
+				c.waitFor = StartCoroutine(c.owner, (IEnumerator)y);
 		}
 
 		static bool Ready(Coroutine c)
@@ -798,18 +764,6 @@ namespace UnityEngine
 				}
 				if (Ready(c))
 					Step(c);
-			}
-		}
-
-		static void RunInvokes()
-		{
-			foreach (PendingInvoke i in invokes.ToArray())
-			{
-				if (i.time > UnityEngine.Time.time + 1e-5f)
-					continue;
-				invokes.Remove(i);
-				if (!i.owner.destroyed && !i.owner.gameObject.destroyed)
-					CallMessage(i.owner, i.method);
 			}
 		}
 

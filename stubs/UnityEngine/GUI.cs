@@ -31,30 +31,14 @@ namespace UnityEngine
 	{
 	}
 
-	public class RectOffset
-	{
-		public int left, right, top, bottom;
-
-		public RectOffset() { }
-
-		public RectOffset(int left, int right, int top, int bottom)
-		{
-			this.left = left;
-			this.right = right;
-			this.top = top;
-			this.bottom = bottom;
-		}
-
-		public int horizontal { get { return left + right; } }
-		public int vertical { get { return top + bottom; } }
-	}
-
+	[Serializable]
 	public class GUIStyleState
 	{
 		public Texture2D background;
 		public Color textColor = Color.black;
 	}
 
+	[Serializable]
 	public class GUIStyle
 	{
 		public string name = "";
@@ -66,10 +50,6 @@ namespace UnityEngine
 		public GUIStyleState onHover = new GUIStyleState();
 		public GUIStyleState onActive = new GUIStyleState();
 		public GUIStyleState onFocused = new GUIStyleState();
-		public RectOffset border = new RectOffset();
-		public RectOffset margin = new RectOffset();
-		public RectOffset padding = new RectOffset();
-		public RectOffset overflow = new RectOffset();
 		public Font font;
 		public int fontSize;
 		public FontStyle fontStyle;
@@ -97,10 +77,6 @@ namespace UnityEngine
 			onHover = other.onHover;
 			onActive = other.onActive;
 			onFocused = other.onFocused;
-			border = other.border;
-			margin = other.margin;
-			padding = other.padding;
-			overflow = other.overflow;
 			font = other.font;
 			fontSize = other.fontSize;
 			fontStyle = other.fontStyle;
@@ -176,6 +152,7 @@ namespace UnityEngine
 		}
 	}
 
+	[Serializable]
 	public class GUIContent
 	{
 		public string text = "";
@@ -442,20 +419,6 @@ namespace UnityEngine
 		{
 			focusKey = string.IsNullOrEmpty(name) ? null : "name:" + name;
 		}
-
-		public static string GetNameOfFocusedControl()
-		{
-			return focusKey != null && focusKey.StartsWith("name:") ? focusKey.Substring(5) : "";
-		}
-
-		public static void BeginGroup(Rect position)
-		{
-			Push(new Rect(position.x + offset.x, position.y + offset.y, position.width, position.height), new Vector2(position.x, position.y));
-		}
-
-		public static void BeginGroup(Rect position, GUIStyle style) { BeginGroup(position); }
-
-		public static void EndGroup() { Pop(); }
 
 		// Content at (x, y) of viewRect shows at position + (x, y) - scrollPosition. The mouse wheel over the view
 		// scrolls it (Engine.Scroll).

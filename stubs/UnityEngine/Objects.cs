@@ -65,11 +65,6 @@ namespace UnityEngine
 			return Engine.Clone(original, position, rotation);
 		}
 
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Engine.Clone(original, null, null);
-		}
-
 		public static void Destroy(Object obj)
 		{
 			Destroy(obj, 0);
@@ -458,7 +453,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return Engine.StartCoroutine(this, routine, null);
+			return Engine.StartCoroutine(this, routine);
 		}
 
 		public Coroutine StartCoroutine(string methodName)
@@ -477,7 +472,7 @@ namespace UnityEngine
 			var routine = Engine.Invoke(this, m, m.GetParameters().Length == 1 ? new[] { value } : null) as IEnumerator;
 			if (routine == null)
 				return null;
-			return Engine.StartCoroutine(this, routine, methodName);
+			return Engine.StartCoroutine(this, routine);
 		}
 	}
 

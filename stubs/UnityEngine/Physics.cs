@@ -76,10 +76,8 @@ namespace UnityEngine
 		public Vector3 angularVelocity;
 		public float mass = 1;
 		public float drag;
-		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
-		internal bool sleeping;
 		internal HashSet<Collider> contacts = new HashSet<Collider>();
 
 		internal override void CopyState()
@@ -101,7 +99,6 @@ namespace UnityEngine
 		{
 			if (isKinematic)
 				return;
-			sleeping = false;
 			float dt = Time.fixedDeltaTime;
 			switch (mode)
 			{
@@ -112,14 +109,7 @@ namespace UnityEngine
 			}
 		}
 
-		public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force), ForceMode.Force); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.TransformDirection(force), mode); }
-
 		public void MovePosition(Vector3 position) { transform.position = position; }
-		public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; }
-		public void Sleep() { sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
 	}
 
 	public struct ContactPoint
@@ -154,9 +144,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 		const float Friction = 0.6f;
 
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);

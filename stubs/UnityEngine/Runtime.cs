@@ -33,12 +33,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class AddComponentMenu : Attribute
-	{
-		public AddComponentMenu(string menuName) { }
-	}
-
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
@@ -69,11 +63,6 @@ namespace UnityEngine
 			get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor; }
 		}
 
-		public static bool isWebPlayer
-		{
-			get { return platform == RuntimePlatform.WindowsWebPlayer || platform == RuntimePlatform.OSXWebPlayer; }
-		}
-
 		public static void Quit()
 		{
 			Engine.QuitRequested = true;
@@ -84,12 +73,6 @@ namespace UnityEngine
 		{
 			Engine.OpenedUrls.Add(url);
 			Debug.Log("Application.OpenURL " + url);
-		}
-
-		// Loads at the end of the next frame.
-		public static void LoadLevel(string name)
-		{
-			Engine.RequestScene(name, null);
 		}
 
 		public static AsyncOperation LoadLevelAsync(string name)
@@ -115,10 +98,8 @@ namespace UnityEngine
 		public static float timeScale = 1;
 		public static float fixedDeltaTime = 0.02f;
 		public static float realtimeSinceStartup;
-		internal static float levelLoadTime;
 
 		public static int frameCount { get { return Engine.frameCount; } }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 
 		internal static void Reset()
 		{
@@ -127,7 +108,6 @@ namespace UnityEngine
 			timeScale = 1;
 			fixedDeltaTime = 0.02f;
 			realtimeSinceStartup = 0;
-			levelLoadTime = 0;
 		}
 
 		internal static void BeginFrame()
@@ -142,33 +122,21 @@ namespace UnityEngine
 	{
 		public static int width = 1024;
 		public static int height = 768;
-		public static bool fullScreen;
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			Screen.width = width;
-			Screen.height = height;
-			fullScreen = fullscreen;
-		}
 	}
 
 	public static class Input
 	{
 		internal static List<string> pendingPresses = new List<string>();
-		internal static bool pendingMouseClick;
 		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
 		static HashSet<string> down = new HashSet<string>();
 		static HashSet<string> up = new HashSet<string>();
-		static bool mouseDown, mouseUp;
 
 		internal static void Reset()
 		{
 			pendingPresses.Clear();
-			pendingMouseClick = false;
 			axes.Clear();
 			down.Clear();
 			up.Clear();
-			mouseDown = mouseUp = false;
 		}
 
 		// A press is down (and held) for one frame and up the frame after.
@@ -177,34 +145,17 @@ namespace UnityEngine
 			up = down;
 			down = new HashSet<string>(pendingPresses);
 			pendingPresses.Clear();
-			mouseUp = mouseDown;
-			mouseDown = pendingMouseClick;
-			pendingMouseClick = false;
 		}
-
-		internal static void EndFrame() { }
 
 		public static bool GetButton(string buttonName) { return down.Contains(buttonName); }
 		public static bool GetButtonDown(string buttonName) { return down.Contains(buttonName); }
 		public static bool GetButtonUp(string buttonName) { return up.Contains(buttonName); }
-		public static bool GetKey(string name) { return down.Contains(name); }
-		public static bool GetKeyDown(string name) { return down.Contains(name); }
-		public static bool GetKeyUp(string name) { return up.Contains(name); }
 
 		public static float GetAxis(string axisName)
 		{
 			float value;
 			return axes.TryGetValue(axisName, out value) ? value : 0;
 		}
-
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-
-		public static bool GetMouseButton(int button) { return button == 0 && mouseDown; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
-
-		public static bool anyKeyDown { get { return down.Count > 0 || mouseDown; } }
-		public static bool anyKey { get { return anyKeyDown; } }
 
 		// Bottom-left origin, as with the engine.
 		public static Vector3 mousePosition
@@ -226,7 +177,6 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Engine.AddLog("Error: " + Text(message)); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception exception) { Engine.Report(exception); }
 
 		static string Text(object message)
 		{

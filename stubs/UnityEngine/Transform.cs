@@ -89,22 +89,6 @@ namespace UnityEngine
 
 		public Transform FindChild(string name) { return Find(name); }
 
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.m_parent)
-			{
-				if (t == parent)
-					return true;
-			}
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray())
-				child.parent = null;
-		}
-
 		internal IEnumerable<Transform> SelfAndDescendants()
 		{
 			yield return this;
@@ -133,12 +117,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale); }
@@ -147,7 +125,6 @@ namespace UnityEngine
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
-			set { rotation = Quaternion.LookRotation(value); }
 		}
 
 		public Vector3 right
@@ -176,7 +153,6 @@ namespace UnityEngine
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		static Vector3 Divide(Vector3 a, Vector3 b)
 		{
@@ -206,33 +182,6 @@ namespace UnityEngine
 
 		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
 		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self)
-				localRotation = Normalize(localRotation * q);
-			else
-				rotation = Normalize(q * rotation);
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = Normalize(q * rotation);
-		}
-
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
-		}
-
 		static Quaternion Normalize(Quaternion q)
 		{
 			float m = (float)Math.Sqrt(Quaternion.Dot(q, q));
