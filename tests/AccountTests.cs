@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using DataServices;
 using System.Linq;
+using DataServices;
 using UnityEngine;
 using Xunit;
 

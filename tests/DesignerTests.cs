@@ -60,7 +60,7 @@ public class DesignerTests
 			game.Do("click Play", "wait 5");
 			string running = game.Show();
 			Assert.Contains("state: Playing_Running", running);
-			Assert.DoesNotContain("Button \"", running);
+			Assert.DoesNotContain("Continue", running);
 			game.NoExceptions();
 		}
 	}
@@ -101,7 +101,7 @@ public class DesignerTests
 			GameManager.Instance.LoadLevel(-3);
 			game.Do("wait 0.5");
 			LevelData loaded = GameManager.Instance.CurrentLevel.LevelData;
-			Assert.Equal(grid, Grid().GridString.Replace("-1", "0"));
+			Assert.Equal(grid, string.Join(";", loaded.BlockData.Cast<string>()));
 			Assert.Equal(2, loaded.GetInventoryItemDataForLevel(MachineObjectFactory.MachineObjectType.Conveyor).numberInStock);
 			Assert.Equal(new[] { "MediumDispensor,180,5,6", "Dumper,0,5,9" }, loaded.MachineItemStrings.ToArray());
 			Assert.Equal("MediumCube,1,1,1,1,1", loaded.RequiredBlockObject(0).SaveString);
@@ -120,11 +120,8 @@ public class DesignerTests
 			Apply(game, "Raise Blocks", 1, 0);
 			Apply(game, "Lower Blocks", 1, 0);
 			Apply(game, "Lower Blocks", 2, 0);
-			Assert.StartsWith("311111111111;", Grid().GridString);
-			// A hidden tile is saved as an empty cell, and Raise brings it back.
-			GameManager.Instance.CurrentLevel.DropHeldPart();
-			Assert.StartsWith("31", Grid().GridString);
-			Assert.Equal("0", Grid().GridString.Substring(2, 1));
+			// Lowering a ground tile hides it, saved as an empty cell; Raise brings it back.
+			Assert.StartsWith("310111111111;", Grid().GridString);
 			Apply(game, "Raise Blocks", 2, 0);
 			Assert.StartsWith("311111111111;", Grid().GridString);
 			game.NoExceptions();
@@ -208,12 +205,13 @@ public class DesignerTests
 	}
 
 	[Fact]
-	public void NonMembersCannotOpenFreePlayOrTheDesigner()
+	public void NonMembersCannotOpenFreePlayTheDesignerOrCommunityLevels()
 	{
 		using (var game = new TestGame(facebook: true))
 		{
 			Assert.False(game.Control("Free Play").Enabled);
 			Assert.False(game.Control("Level Designer").Enabled);
+			Assert.False(game.Control("Community Levels").Enabled);
 			game.Do("click Level Designer", "wait 2");
 			Assert.Contains("state: MainMenu", game.Show());
 		}

@@ -145,7 +145,7 @@ public class FinaleTests
 			boss.SendMessage("ArrivedAtTarget");
 			boss.SendMessage("ArrivedAtTarget");
 			game.Do("wait 0.5");
-			Assert.Single(Engine.Drawn.Where(c => c.Text == "BOSSATRON POWNED YOU"));
+			Assert.Single(Engine.Drawn, c => c.Text == "BOSSATRON POWNED YOU");
 			Assert.Null(game.Control("THANK YOU"));
 
 			game.Do("click Main Menu", "wait 1");

@@ -141,12 +141,13 @@ public class MachinePartTests
 			Grid().RaiseBlock(Grid().GetGridSegmentForCoords(3, 5));
 			Transform liftPart = Part(Type.Lift).transform.Find("LiftPart");
 			Assert.Equal(-1f, liftPart.position.y, 2);
-			game.Do("click Play", "wait 2.5");
-			Block block = Blocks().Single();
-			Assert.Equal(1.25f, block.transform.position.y, 1);
-			Assert.True(liftPart.position.y > -0.5f, "the part rises");
+			game.Do("click Play", "wait 2");
+			Assert.InRange(Blocks().Max(b => b.transform.position.y), 1.2f, 1.3f);
+			// It waits a second at each end and moves at 0.5 a second between 1.2 below the lift and the lift.
+			game.Do("wait 1.5");
+			Assert.InRange(liftPart.position.y, -0.05f, 0.05f);
 			game.Do("wait 2");
-			Assert.True(liftPart.position.y < -0.5f, "and falls");
+			Assert.InRange(liftPart.position.y, -0.8f, -0.7f);
 			game.Do("click Play", "wait 0.1");
 			Assert.Equal(-1f, liftPart.position.y, 2);
 			game.NoExceptions();
@@ -164,10 +165,11 @@ public class MachinePartTests
 			game.Do("wait 0.3");
 			Drop(ShapeCreator.ShapeTypes.MediumCube, Color.red);
 			var fired = new List<float>();
+			var seen = new HashSet<Block>();
 			for (float t = 0; t < 4; t += 0.02f)
 			{
 				game.Do("wait 0.02");
-				if (Blocks().Count(b => b.rigidbody.velocity.y > 3) > fired.Count)
+				foreach (Block b in Blocks().Where(b => b.rigidbody.velocity.y > 3 && seen.Add(b)))
 					fired.Add(t);
 			}
 			Assert.Equal(2, fired.Count);
@@ -184,9 +186,10 @@ public class MachinePartTests
 			Place(Type.MediumDispensor, 90, 1, 5);
 			Place(Type.Wrapper, 90, 3, 5);
 			game.Do("click Play");
-			float taken = WaitFor(game, () => Blocks().Count == 0, 3, true);
+			WaitFor(game, () => Blocks().Count == 0, 3, true);
 			float wrapped = WaitFor(game, () => Blocks().Any(b => b.ShapeType == ShapeCreator.ShapeTypes.MediumCubeWrapped), 1, false);
 			Assert.InRange(wrapped, 0.5f, 0.56f);
+			game.Do("wait 0.02");
 			Block block = Blocks().Single();
 			Assert.Equal(Color.white, block.MaterialColor);
 			Assert.True(block.rigidbody.velocity.x > 9, "launched forward at 9.5");
@@ -254,7 +257,10 @@ public class MachinePartTests
 		return (PlayGrid)Object.FindObjectOfType(typeof(PlayGrid));
 	}
 
-	/// <summary>Makes a block on the dispenser's belt through its ShapeCreator, as the dispenser does.</summary>
+	/// <summary>
+	/// Makes a block on the dispenser's belt through its ShapeCreator, as the dispenser does; belts, receivers, the
+	/// splitter, combiner and cannon act on it whether or not the machine runs.
+	/// </summary>
 	static void Drop(ShapeCreator.ShapeTypes type, Color color)
 	{
 		ShapeData shape = ScriptableObject.CreateInstance<ShapeData>();
