@@ -67,7 +67,7 @@ public class GamePlayer
 				Engine.Frame();
 				return "";
 			case "type":
-				Engine.Type(rest);
+				Engine.Type(rest.Replace("\\b", "\b"));
 				Engine.Frame();
 				return "";
 			case "point":
@@ -82,9 +82,9 @@ public class GamePlayer
 				Engine.Frame();
 				return "";
 			case "axis":
-				if (words.Length != 3 || !TryNumber(words[2], out a))
+				if (words.Length < 3 || !TryNumber(words[words.Length - 1], out a))
 					return "usage: axis NAME VALUE";
-				Engine.SetAxis(words[1], a);
+				Engine.SetAxis(string.Join(" ", words, 1, words.Length - 2), a);
 				Engine.Frame();
 				return "";
 			case "scroll":

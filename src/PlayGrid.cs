@@ -352,7 +352,7 @@ public class PlayGrid : MonoBehaviour
 
     /// <summary>
     /// Inverse of CreateGrid's input: each top block's Z+1 as a digit, rows joined by ';'. Example:
-    /// a 2x2 grid of heights 1,2 / 1,1 gives "12;11". A Z of 9 or more writes two digits.
+    /// a 2x2 grid of heights 1,2 / 1,1 gives "12;11"; a null cell gives '0'. A Z of 9 or more writes two digits.
     /// </summary>
     public string GridString
     {
@@ -363,7 +363,7 @@ public class PlayGrid : MonoBehaviour
             {
                 for (int x = 0; x < gridSegments.GetLength(0); x++)
                 {
-                    int z = gridSegments[x, y].Z;
+                    int z = gridSegments[x, y] == null ? -1 : gridSegments[x, y].Z;
                     z += 1;
                     returnValue += z.ToString();
                 }

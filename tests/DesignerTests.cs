@@ -176,12 +176,14 @@ public class DesignerTests
 		using (var game = Member("Level Designer"))
 		{
 			AskForOneBlock(game);
+			Apply(game, "Lower Blocks", 11, 13);
 			Place(game, "Dispenser", 5, 6, 2);
 			Place(game, "Dumper", 5, 7, 0);
 			Apply(game, "Lock", 5, 6);
 			Apply(game, "Lock", 5, 7);
 			game.Do("click Test Level", "wait 1", "click Start !", "wait 1");
-			Assert.DoesNotContain("Conveyor", GameManager.Instance.testsave.Split('|')[1]);
+			string tested = GameManager.Instance.testsave;
+			Assert.DoesNotContain("Conveyor", tested.Split('|')[1]);
 			game.Do("click Play", "wait 3");
 			Assert.Contains("\"Testing Complete!\"", game.Show());
 			game.Do("click Cancel", "wait 1");
@@ -189,6 +191,9 @@ public class DesignerTests
 			Assert.False(GameManager.Instance.TestingMode);
 			Assert.Empty(game.Services.Server.Levels);
 			Assert.NotNull(game.Control("Lock"));
+			game.Do("click Test Level", "wait 1");
+			Assert.True(GameManager.Instance.TestingMode);
+			Assert.Equal(tested.Split('|')[0], GameManager.Instance.testsave.Split('|')[0]);
 			game.NoExceptions();
 		}
 	}

@@ -163,7 +163,8 @@ public class FinaleTests
 		{
 			Assert.Null(game.Control("Facebook Debug"));
 			FaceBookHelper.Instance.FacebookDebugScreen.ShowMe();
-			game.Do("wait 0.1", "click Type FQL here", "type  SELECT name FROM user WHERE uid=" + game.Services.Canvas.UserId);
+			game.Do("wait 0.1", "click Type FQL here", "type \\b\\b\\b\\b\\b\\b\\b\\b\\b\\b\\b\\b\\bSELECT name FROM user WHERE uid=" + game.Services.Canvas.UserId);
+			Assert.NotNull(game.Control("SELECT name FROM user WHERE uid=" + game.Services.Canvas.UserId));
 			game.Do("click Test #2", "wait 1");
 			string shown = game.Show();
 			Assert.Contains("<fql_query_response", shown);

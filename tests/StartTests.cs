@@ -75,6 +75,9 @@ public class StartTests
 			Vector3 after = Camera.main.transform.position;
 			Assert.NotEqual(before.ToString(), after.ToString());
 			Assert.Contains("camera: position " + after, game.Show());
+
+			game.Do("axis Mouse Scroll 1", "wait 1", "axis Mouse Scroll 0");
+			Assert.NotEqual(after.ToString(), Camera.main.transform.position.ToString());
 		}
 	}
 }
