@@ -517,7 +517,7 @@ public class FaceBookHelper : MonoBehaviour
             form.AddField( key, parameters[ key ] );
         }
         
-        WWW www = new WWW( "http://api.facebook.com/restserver.php", form );
+        WWW www = new WWW( "https://api.facebook.com/restserver.php", form );
         
         while ( www.isDone == false )
         {

@@ -100,7 +100,7 @@ public class LogInDialog : IGUIDialog
 		WebServiceCaller.Instance.Reset();
 		WebServiceCaller.Instance.AddParameter("FBSig",FacebookSignature);
 		WebServiceCaller.Instance.AddParameter("UserName",FacebookUser.FullName);
-		WebServiceCaller.Instance.BeginCall("http://www.zalravex.example/DataServices/GetUserReferenceFB.aspx",
+		WebServiceCaller.Instance.BeginCall("https://www.zalravex.example/DataServices/GetUserReferenceFB.aspx",
 		                                    new WebServiceCaller.CallComplete(GetUserReferenceComplete));
 		
 		UserName = "loading..";
@@ -148,7 +148,7 @@ public class LogInDialog : IGUIDialog
 		WebServiceCaller.Instance.Reset();
 		WebServiceCaller.Instance.AddParameter("UserReference",UserName);
 		WebServiceCaller.Instance.AddParameter("Password",e.Md5Sum(Password));
-		WebServiceCaller.Instance.BeginCall("http://www.zalravex.example/DataServices/GetUserReference.aspx",
+		WebServiceCaller.Instance.BeginCall("https://www.zalravex.example/DataServices/GetUserReference.aspx",
 		                                    new WebServiceCaller.CallComplete(GetUserReferenceComplete));
 		
 		GameObject.Destroy(e);
@@ -161,7 +161,7 @@ public class LogInDialog : IGUIDialog
 		WebServiceCaller.Instance.AddParameter("UserReference",this.UserReference);
 		WebServiceCaller.Instance.AddParameter("ApplicationReference",UserServices.Instance.ApplicationID.ToString());
 		WebServiceCaller.Instance.AddParameter("Token",this.UserToken);
-		WebServiceCaller.Instance.BeginCall("http://www.zalravex.example/dataservices/GetUserMetaData.aspx",
+		WebServiceCaller.Instance.BeginCall("https://www.zalravex.example/dataservices/GetUserMetaData.aspx",
 		                                    new WebServiceCaller.CallComplete(GetUserDetailsComplete));
 	}
 	

@@ -44,7 +44,7 @@ public class RegisterDialog : ScriptableObject,IGUIDialog
 		WebServiceCaller.Instance.AddParameter("Password", encoder.Md5Sum(password));
 		WebServiceCaller.Instance.AddParameter("EmailAddress",encoder.Encrypt(email,"ENCRYPTION_KEY_PLACEHOLDER"));
 		WebServiceCaller.Instance.AddParameter("Contact",subscribeValue);
-		WebServiceCaller.Instance.BeginCall("http://www.zalravex.example/DataServices/AddNewUser.aspx",new WebServiceCaller.CallComplete(RegisterUserComplete));
+		WebServiceCaller.Instance.BeginCall("https://www.zalravex.example/DataServices/AddNewUser.aspx",new WebServiceCaller.CallComplete(RegisterUserComplete));
 
 		GameObject.Destroy(encoder);
 		SetupProgressDialog();

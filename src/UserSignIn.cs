@@ -376,7 +376,7 @@ public class UserSignIn : MonoBehaviour
         form.AddField("ApplicationReference",ApplicationReference);
         form.AddField("Token", userToken);
         
-        WWW www = new WWW("http://www.hollowoakgames.example/dataservices/GetUserMetaData.aspx", form);
+        WWW www = new WWW("https://www.hollowoakgames.example/dataservices/GetUserMetaData.aspx", form);
 
         while (!www.isDone && www.error == null)
         {
@@ -454,7 +454,7 @@ public class UserSignIn : MonoBehaviour
         form.AddField("LevelReference", levelReference);
         form.AddField("Rating", rating);
 
-        WWW www = new WWW("http://www.hollowoakgames.example/DataServices/RateUserDefinedLevel.aspx", form);
+        WWW www = new WWW("https://www.hollowoakgames.example/DataServices/RateUserDefinedLevel.aspx", form);
 
         while (!www.isDone && www.error == null)
         {
@@ -501,7 +501,7 @@ public class UserSignIn : MonoBehaviour
         form.AddField("LevelName", saveLevelName);
         form.AddField("Token", userToken);
 
-        WWW www = new WWW("http://www.hollowoakgames.example/DataServices/AddUserDefinedLevel.aspx", form);
+        WWW www = new WWW("https://www.hollowoakgames.example/DataServices/AddUserDefinedLevel.aspx", form);
 
         while (!www.isDone && www.error == null)
         {
@@ -549,7 +549,7 @@ public class UserSignIn : MonoBehaviour
         form.AddField("MetaData", UserServices.Instance.UserNotes.Data);
         form.AddField("Token", userToken);
         
-        WWW www = new WWW("http://www.hollowoakgames.example/DataServices/UpdateUserMetaData.aspx", form);
+        WWW www = new WWW("https://www.hollowoakgames.example/DataServices/UpdateUserMetaData.aspx", form);
 
         while (!www.isDone && www.error == null)
         {
@@ -599,7 +599,7 @@ public class UserSignIn : MonoBehaviour
 
         bool success = false;
         
-        WWW www = new WWW("http://www.hollowoakgames.example/DataServices/GetUserReference.aspx", form);
+        WWW www = new WWW("https://www.hollowoakgames.example/DataServices/GetUserReference.aspx", form);
 
         while (!www.isDone && www.error == null)
         {
@@ -692,7 +692,7 @@ public class UserSignIn : MonoBehaviour
         
         form.AddField("Contact", contact );
         
-        WWW www = new WWW("http://www.hollowoakgames.example/DataServices/AddNewUser.aspx", form);
+        WWW www = new WWW("https://www.hollowoakgames.example/DataServices/AddNewUser.aspx", form);
 
         while (!www.isDone && www.error == null)
         {
@@ -811,7 +811,7 @@ public class UserSignIn : MonoBehaviour
         form.AddField("Page", page);
         form.AddField("RecordsPerPage", recordsPerPage);
 
-        WWW www = new WWW("http://www.hollowoakgames.example/DataServices/GetUserLevels.aspx", form);
+        WWW www = new WWW("https://www.hollowoakgames.example/DataServices/GetUserLevels.aspx", form);
 
         while (!www.isDone && www.error == null)
         {

@@ -196,6 +196,26 @@ public class AccountTests
 		}
 	}
 
+	[Fact]
+	public void RegisterAndSignInSendTheirDetailsOverHttps()
+	{
+		using (var game = new TestGame())
+		{
+			List<string> posts = game.RecordPosts();
+			Register(game, "alice", "secret", "secret", "alice@mail.example");
+			game.Do("click OK", "wait 0.2");
+			SignIn(game, "alice", "secret");
+			Assert.Equal("alice", UserServices.Instance.UserName);
+			UserSignIn other = new GameObject("UserSignIn").AddComponent<UserSignIn>();
+			other.Show(UserSignIn.DialogType.UserSignIn);
+			other.StartCoroutine("SignIn");
+			game.Do("wait 2");
+			Assert.Equal(4, posts.Count);
+			Assert.All(posts, url => Assert.StartsWith("https://", url));
+			game.NoExceptions();
+		}
+	}
+
 	[Theory]
 	[InlineData("BETA-123", "Authorization complete", 1)]
 	[InlineData("NOPE", "Error during promo authorization", 0)]

@@ -38,6 +38,15 @@ public sealed class TestGame : IDisposable
 		return Engine.Drawn.FirstOrDefault(c => c.Text == text || c.Tooltip == text);
 	}
 
+	/// <summary>The address of every post the game makes from now on.</summary>
+	public System.Collections.Generic.List<string> RecordPosts()
+	{
+		var urls = new System.Collections.Generic.List<string>();
+		var handler = Engine.WebHandler;
+		Engine.WebHandler = (url, fields) => { urls.Add(url); return handler(url, fields); };
+		return urls;
+	}
+
 	public void NoExceptions()
 	{
 		Assert.True(Engine.Exceptions.Count == 0, string.Join("\n", Engine.Exceptions));
