@@ -189,10 +189,14 @@ public class FacebookUser
     
     public bool FriendCheck( string friendCode )
     {
-        DebugHelper.Log( string.Format( "Doing friend check on {0}", friendsList ) );
+        DebugHelper.Log( string.Format( "Doing friend check on {0}", FriendsList ) );
+        
+        // No friends list yet (the friends call has not answered): not a friend
+        if ( FriendsList == null )
+            return false;
         
         // See if the logged in user is friends with the friend
-        string[] friendArray = friendsList.Split( ',' );
+        string[] friendArray = FriendsList.Split( ',' );
         foreach ( string friendData in friendArray )
         {
             DebugHelper.Log( string.Format( "Checking {0}", friendData ) );

@@ -56,6 +56,30 @@ public class StartTests
 	}
 
 	[Fact]
+	public void FacebookUserLoadsAndSignsInOverHttpsAndChecksFriends()
+	{
+		using (var game = new TestGame(facebook: true))
+		{
+			var posts = game.RecordPosts();
+			FacebookUser user = new FacebookUser();
+			Assert.False(user.FriendCheck("1000002"));
+			user.LoadUser(FaceBookHelper.Instance.UserID);
+			game.Do("wait 3");
+			Assert.True(user.FriendCheck("1000002"));
+			UserServices.Instance.SignInWithFacebookSig(FaceBookHelper.Instance.UserID, user);
+			game.Do("wait 1");
+			Assert.Equal(4, posts.Count);
+			Assert.All(posts, url => Assert.StartsWith("https://", url));
+
+			FaceBookHelper.Instance.EmulateConnection = true;
+			user = new FacebookUser();
+			user.LoadUser(FaceBookHelper.Instance.UserID);
+			Assert.True(user.FriendCheck("100000000000002"));
+			game.NoExceptions();
+		}
+	}
+
+	[Fact]
 	public void MenuQuitEndsTheProgram()
 	{
 		using (var game = new TestGame())
