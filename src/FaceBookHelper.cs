@@ -245,7 +245,7 @@ public class FaceBookHelper : MonoBehaviour
                         // We are awaiting
                         
                         // We are running the game in the editor and will not get a proper result back
-                        if ( Application.platform == RuntimePlatform.WindowsEditor )
+                        if ( Application.isEditor )
                         {
                             result = "";
                         }

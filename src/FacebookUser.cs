@@ -68,10 +68,10 @@ public class FacebookUser
     {
         get
         {
-            if ( username != "" )
+            if ( !string.IsNullOrEmpty( username ) )
                 return username;
             
-            if ( first_name != "" )
+            if ( !string.IsNullOrEmpty( first_name ) )
                 return first_name;
             
             return "Name unknown";
@@ -82,9 +82,9 @@ public class FacebookUser
     {
         get
         {
-            if ( first_name != "" )
+            if ( !string.IsNullOrEmpty( first_name ) )
             {
-                if ( last_name != "" )
+                if ( !string.IsNullOrEmpty( last_name ) )
                     return string.Format( "{0} {1}", first_name, last_name );
                 
                 return first_name;

@@ -440,6 +440,8 @@ public class UserSignIn : MonoBehaviour
                 DebugHelper.Log( "WebServicesResultReader returned IsOutputValid = false");
                 wasWebCallOK = false;
             }
+            
+            Destroy( resultReader );
         }
         
         currentStatus = DialogStatus.ShowingResult;
@@ -489,6 +491,7 @@ public class UserSignIn : MonoBehaviour
             {
                 DebugHelper.Log("There was an error saving the data");
             }
+            Destroy(wrr);
         }
     }
 
@@ -536,6 +539,7 @@ public class UserSignIn : MonoBehaviour
             {
                 DebugHelper.Log("There was an error saving the data");
             }
+            Destroy(wrr);
         }
 
         savingLevel = false;
