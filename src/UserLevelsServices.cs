@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 public class UserLevelsServices : ScriptableObject
 {
@@ -61,7 +62,7 @@ public class UserLevelsServices : ScriptableObject
 			WebServiceCaller.Instance.AddParameter("ApplicationReference",UserServices.Instance.ApplicationID.ToString());
 			WebServiceCaller.Instance.AddParameter("Page",Page.ToString());
 			WebServiceCaller.Instance.AddParameter("RecordsPerPage",RecordsPerPage.ToString());
-			WebServiceCaller.Instance.BeginCall("http://www.zalravex.example/DataServices/GetUserLevels.aspx",
+			WebServiceCaller.Instance.BeginCall("https://www.zalravex.example/DataServices/GetUserLevels.aspx",
 			                                    new WebServiceCaller.CallComplete(OnLoadCommunityLevelsComplete));
 		}
 	}
@@ -84,7 +85,7 @@ public class UserLevelsServices : ScriptableObject
 			WebServiceCaller.Instance.AddParameter("Page",Page.ToString());
 			WebServiceCaller.Instance.AddParameter("RecordsPerPage",RecordsPerPage.ToString());
 			WebServiceCaller.Instance.AddParameter("Friends",UserServices.Instance.FacebookUser.FriendsList);
-			WebServiceCaller.Instance.BeginCall("http://www.zalravex.example/DataServices/GetUserLevelsOfFriends.aspx",
+			WebServiceCaller.Instance.BeginCall("https://www.zalravex.example/DataServices/GetUserLevelsOfFriends.aspx",
 			                                    new WebServiceCaller.CallComplete(OnLoadCommunityLevelsComplete));
 			
 		}
@@ -96,7 +97,7 @@ public class UserLevelsServices : ScriptableObject
 		WebServiceCaller.Instance.Reset();
 		WebServiceCaller.Instance.AddParameter("UserReference",UserServices.Instance.UserReference);
 		WebServiceCaller.Instance.AddParameter("LevelReference",LevelReference);
-		WebServiceCaller.Instance.BeginCall("http://www.zalravex.example/DataServices/GetUserLevel.aspx",
+		WebServiceCaller.Instance.BeginCall("https://www.zalravex.example/DataServices/GetUserLevel.aspx",
 		                                    new WebServiceCaller.CallComplete(OnLoadCommunityLevelsComplete));
 	}
 	private void OnLoadCommunityLevelsComplete()
@@ -124,9 +125,15 @@ public class UserLevelsServices : ScriptableObject
 		}
 		else
 		{
-			FillCommunityLevelsCollection(WebServiceCaller.Instance.Result);
-			this.haveCommunityLevelsBeenLoaded = true;
-			this.loadingCommunityLevels = false;
+			try
+			{
+				FillCommunityLevelsCollection(WebServiceCaller.Instance.Result);
+			}
+			finally
+			{
+				this.haveCommunityLevelsBeenLoaded = true;
+				this.loadingCommunityLevels = false;
+			}
 		}
 	}
 	public void ShowOneButtonDialog(string Header, string Information, string ButtonCaption)
@@ -202,11 +209,11 @@ public class UserLevelsServices : ScriptableObject
 				
 				UserLevel ul = ScriptableObject.CreateInstance("UserLevel")as UserLevel;
 				ul.Data = levelData;
-				ul.DateAdded = Convert.ToDateTime(dateAdded);
+				ul.DateAdded = Convert.ToDateTime(dateAdded, CultureInfo.InvariantCulture);
 				ul.LevelName = levelName;
 
 				Debug.Log(rating);
-				ul.Rating = Convert.ToInt32(float.Parse(rating));
+				ul.Rating = Convert.ToInt32(float.Parse(rating, CultureInfo.InvariantCulture));
 				ul.Reference = reference;
 				ul.UserName = userName;
 				ul.FBSig = FBSig;
@@ -251,7 +258,7 @@ public class UserLevelsServices : ScriptableObject
 		WebServiceCaller.Instance.AddParameter("Data",LevelData);
 		WebServiceCaller.Instance.AddParameter("LevelName",LevelName);
 		WebServiceCaller.Instance.AddParameter("Token",UserServices.Instance.UserToken);
-		WebServiceCaller.Instance.BeginCall("http://www.zalravex.example/DataServices/AddUserDefinedLevel.aspx",
+		WebServiceCaller.Instance.BeginCall("https://www.zalravex.example/DataServices/AddUserDefinedLevel.aspx",
 		                                    new WebServiceCaller.CallComplete(SaveLevelComplete));
 
 	}
@@ -264,6 +271,9 @@ public class UserLevelsServices : ScriptableObject
 			{
 			case "COULD NOT AUTHENTICATE TOKEN":
 				ShowOneButtonDialog("Error saving level","Your session on the server has expired.\nThis may be because you signed in at another location and did not end this session","OK");
+				break;
+			default:
+				ShowOneButtonDialog("Error saving level","There was an unexpected error saving the level.\nPlease try again later","OK");
 				break;
 			}
 		}
@@ -284,7 +294,7 @@ public class UserLevelsServices : ScriptableObject
 		WebServiceCaller.Instance.AddParameter("Token",UserServices.Instance.UserToken);
 		WebServiceCaller.Instance.AddParameter("LevelReference",LevelReference);
 		WebServiceCaller.Instance.AddParameter("Rating",Rating.ToString());
-		WebServiceCaller.Instance.BeginCall("http://www.zalravex.example/DataServices/RateUserDefinedLevel.aspx",
+		WebServiceCaller.Instance.BeginCall("https://www.zalravex.example/DataServices/RateUserDefinedLevel.aspx",
 		                                    new WebServiceCaller.CallComplete(RateLevelComplete));
 	}
 	private void RateLevelComplete()
@@ -295,6 +305,9 @@ public class UserLevelsServices : ScriptableObject
 			{
 			case "BAD TOKEN USED":
 				ShowOneButtonDialog("Error rating level","Your session on the server has expired.\nThis may be because you signed in at another location and did not end this session.","OK");
+				break;
+			default:
+				ShowOneButtonDialog("Error rating level","There was an unexpected error rating the level.\nPlease try again later","OK");
 				break;
 			}
 		}

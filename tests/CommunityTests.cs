@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using DataServices;
 using UnityEngine;
@@ -160,6 +161,41 @@ public class CommunityTests
 		{
 			Assert.Contains("Your session has expired", game.Show());
 			Assert.Null(Row("A1"));
+		}
+	}
+
+	[Fact]
+	public void AHalfStarAverageReadsTheSameUnderACommaDecimalCulture()
+	{
+		DataServer server = Seeded(Quick, "Q");
+		server.Levels.Single().Ratings["a"] = 3;
+		server.Levels.Single().Ratings["b"] = 4;
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			using (var game = Community(server))
+			{
+				Assert.Equal("Q - (4 Stars)", Row("Q").Text);
+				game.NoExceptions();
+			}
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
+	public void ASaveTheServerNeverAnsweredShowsItsDialog()
+	{
+		using (var game = Community(Seeded(Quick, "Q")))
+		{
+			// The connection is lost before the designer's Save goes out.
+			Engine.WebHandler = (url, fields) => null;
+			UserServices.Instance.UserLevelsService.SaveLevel("Q2", Quick, null);
+			game.Do("wait 1");
+			Assert.NotNull(game.Control("Error saving level"));
 		}
 	}
 }
