@@ -45,9 +45,10 @@ public class UserNotes : ScriptableObject
 				foreach (String key in this.notes.Keys)
 				{
 					// The type name written here must match a case label in ObjectValueToString
-					// and ParseNotesPart. A key or string value holding ";" or "|" would split
-					// wrongly on load.
-					notesPart = key + ";" + this.notes[key].GetType().ToString() + ";" + this.ObjectValueToString(notes[key]);
+					// and ParseNotesPart; a null value is written with no type, which ParseNotesPart
+					// skips, so it reads back as missing. A key or string value holding ";" or "|"
+					// would split wrongly on load.
+					notesPart = key + ";" + (this.notes[key] == null ? "" : this.notes[key].GetType().ToString()) + ";" + this.ObjectValueToString(notes[key]);
 					result += notesPart + "|";
 				}
 				
@@ -64,9 +65,9 @@ public class UserNotes : ScriptableObject
 	{
 		String result = "";
 		
-		// Types other than the five listed fall to default and are written as an empty value.
-		// ParseNotesPart then skips them on load, so they are lost.
-		switch (obj.GetType().ToString())
+		// Types other than the five listed, and null, fall to default and are written as an empty
+		// value. ParseNotesPart then skips them on load, so they are lost.
+		switch (obj == null ? "" : obj.GetType().ToString())
 		{
 			case "System.Int32":
 				int val = (int)obj;

@@ -216,4 +216,25 @@ public class AccountTests
 			game.NoExceptions();
 		}
 	}
+
+	[Fact]
+	public void NotesHoldingANullValueOrAnEmptyDictionarySaveAndReadBack()
+	{
+		string path;
+		using (var game = new TestGame())
+		{
+			path = game.DataPath;
+			UserServices.Instance.UserNotes.SetValue("Name", null);
+			Assert.Null(UserServices.Instance.UserNotes.GetValue("Track", (string)null));
+			Assert.Empty(UserServices.Instance.UserNotes.GetValue("Spend", new Dictionary<int, int>()));
+			UserServices.Instance.UserNotes.SaveNotes();
+		}
+		using (var game = new TestGame(dataPath: path))
+		{
+			Assert.Equal("none", UserServices.Instance.UserNotes.GetValue("Name", "none"));
+			Assert.Equal("one", UserServices.Instance.UserNotes.GetValue("Track", "one"));
+			Assert.Empty(UserServices.Instance.UserNotes.GetValue("Spend", new Dictionary<int, int> { { 1, 1 } }));
+			game.NoExceptions();
+		}
+	}
 }
