@@ -16,8 +16,8 @@ public static class XMLHelper
 		while (Scanning)
 		{
 			// Each match is cut from the front of the text, so the loop ends once no start tag
-			// remains.
-			if (xml.Contains(startElement))
+			// with an end tag after it remains.
+			if (xml.Contains(startElement) && xml.IndexOf(endElement, xml.IndexOf(startElement)) >= 0)
 			{
 				InBetween = xml.IndexOf(startElement) + startElement.Length;
 				xml = xml.Substring(InBetween);

@@ -80,4 +80,10 @@ public class StartTests
 			Assert.NotEqual(after.ToString(), Camera.main.transform.position.ToString());
 		}
 	}
+
+	[Fact]
+	public void AFacebookReplyCutInsideAUserKeepsTheUsersBeforeTheCut()
+	{
+		Assert.Equal(new[] { "<uid>1</uid>" }, XMLHelper.GetElements("user", "<users><user><uid>1</uid></user><user><uid>2"));
+	}
 }
