@@ -274,7 +274,7 @@ public class LocalApplicationData
                 {
                     finalUsers += u + "|";
                 }
-                finalUsers = finalUsers.Substring( 0, finalUsers.Length - 1 );
+                finalUsers = finalUsers.TrimEnd( '|' );
                 WriteLine( sw, finalUsers );
                 WriteLine( sw, currentUser );
                 foreach ( string u in userSaveData.Keys )

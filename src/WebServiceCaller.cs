@@ -129,7 +129,9 @@ public class WebServiceCaller : MonoBehaviour
 				Result = "Unknown Result";
 				ErrorDetail = CallResult.data;
 			}
+			Destroy(resultReader);
 		}
+		CallResult.Dispose();
 		// The callback runs after Errored, Result and ErrorDetail are set, so it can read them
 		// directly.
 		if (stack[id] != null)

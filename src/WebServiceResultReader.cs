@@ -36,7 +36,7 @@ public class WebServiceResultReader : ScriptableObject {
 	public bool Result {
 		get {
 			// A reply succeeds when its wrapped text begins with OK in any case, e.g. "ok(5)".
-			if( RealOutput.Substring(0,2).ToUpper() == "OK" )
+			if( RealOutput.ToUpper().StartsWith("OK") )
 				return true;
 			return false;
 		}
@@ -45,7 +45,9 @@ public class WebServiceResultReader : ScriptableObject {
 	public string Details {
 		get {
 			// Details is the text between the first "(" and the last ")", e.g. "OK(a(b))" gives
-			// "a(b)".
+			// "a(b)"; without such a pair it is empty.
+			if( RealOutput.LastIndexOf(")") <= RealOutput.IndexOf("(") )
+				return "";
 			return RealOutput.Substring(RealOutput.IndexOf("(")+1,RealOutput.LastIndexOf(")") - RealOutput.IndexOf("(")-1 );
 		}
 	}
