@@ -179,10 +179,13 @@ public class PauseScreen : MonoBehaviour, IGUIScreen
 			Rect buttonRemoveRect = new Rect(xPos + 490, y+ yPos, 20,20);
 			if(GUI.Button(buttonRemoveRect,"X"))
 			{
-				// Removing shortens the list while the loop is running; the remaining rows are
-				// drawn again on the next GUI pass.
+				// Removing shortens the list while the loop is running, so this pass stops here
+				// (its labels would read the removed row); the remaining rows are drawn again on
+				// the next GUI pass.
 				GameManager.Instance.CurrentLevel.LevelData.RemoveRequiredBlock(i);
 				TuneHandler.Instance.PlaySound(TuneHandler.InGameSounds.ButtonClickMenu);
+				GUI.skin = skin;
+				break;
 			}
 		
 			GUI.skin = skin;
@@ -198,7 +201,8 @@ public class PauseScreen : MonoBehaviour, IGUIScreen
 			
 			y += 30;
 		}
-		// At most five required blocks can be added; i equals the current count after the loop.
+		// At most five required blocks can be added; i equals the current count after the loop
+		// (or the removed row's index on the pass that removed one).
 		if(i < 5)
 		{
 			Rect addNewItemRect = new Rect(xPos + 100,yPos + y,300,30);

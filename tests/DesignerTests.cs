@@ -171,6 +171,19 @@ public class DesignerTests
 	}
 
 	[Fact]
+	public void ObjectivesPanelRemovesTheLastRequiredBlockRow()
+	{
+		using (var game = Member("Level Designer"))
+		{
+			game.Do("click Add a new item", "wait 0.1", "click Add a new item", "wait 0.1", "click > #1", "click X #2", "wait 0.1");
+			Assert.Equal(1, GameManager.Instance.CurrentLevel.LevelData.NumberOfBlocksRequired);
+			Assert.Equal(11, GameManager.Instance.CurrentLevel.LevelData.RequiredBlockObject(0).NumberRequired);
+			Assert.NotNull(game.Control("Add a new item"));
+			game.NoExceptions();
+		}
+	}
+
+	[Fact]
 	public void ALevelOfLockedPartsTestsWithNoStockAndCancelGoesBackToEditing()
 	{
 		using (var game = Member("Level Designer"))
