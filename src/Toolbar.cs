@@ -8,7 +8,7 @@ public class Toolbar : MonoBehaviour , IGUIScreen
 	public GUISkin TooltipSkin;
 	
 	private bool visible;
-	private ArrayList buttonPressSubscriptions;
+	private ArrayList buttonPressSubscriptions = new ArrayList();
 	private bool visibleDebugToggle = false;
 	
 	public int Padding = 5;
@@ -98,7 +98,6 @@ public class Toolbar : MonoBehaviour , IGUIScreen
 	{
 		visible = false;
 		CalculateButtonPositions();
-		buttonPressSubscriptions = new ArrayList();
 	}
 
 	/// <summary>
@@ -209,11 +208,11 @@ public class Toolbar : MonoBehaviour , IGUIScreen
 				// is over this button.
 				if(GUI.Button(button.OnScreenPosition,new GUIContent("",button.ToolTip)) == true)
 				{
+					// Reset once before the subscribers so any of them can set CancelToggle to
+					// stop the toggle in Clicked, which runs after all of them.
+					button.CancelToggle = false;
 					foreach(OnButtonPressed Delegate in buttonPressSubscriptions)
 					{
-						// Reset before each subscriber so any subscriber can set CancelToggle to
-						// stop the toggle in Clicked, which runs after all of them.
-						button.CancelToggle = false;
 						Delegate(button);				
 					}		
 					
@@ -267,9 +266,9 @@ public class Toolbar : MonoBehaviour , IGUIScreen
 					
 					Rect toolTipBackPos = new Rect(Screen.width/2-270,75,540,25);
 					GUI.Box(toolTipBackPos,"");
-					// Reads GUI.tooltip directly, so it draws nothing on frames that rely on the
-					// previous frame's value.
-					GUI.Label(toolTipBackPos,GUI.tooltip);
+					// Draws the bridged value, so frames that rely on the previous frame's tooltip
+					// show it too.
+					GUI.Label(toolTipBackPos,currentFrameToolTip);
 					
 					GUI.skin = originalSkin;
 					GUI.color = originalColor;

@@ -191,6 +191,37 @@ public class PuzzleTests
 		}
 	}
 
+	[Fact]
+	public void ToolbarKeepsSubscribersFromBeforeItsStartAndAnyOfThemCanCancelAToggle()
+	{
+		using (var game = StartLevel1())
+		{
+			// A later subscriber must not undo an earlier one's cancel (GameManager's comes first).
+			Toolbar play = Toolbar.Instance(0);
+			play.SubscribeToButtonPresses(b => b.CancelToggle = true);
+			play.SubscribeToButtonPresses(b => { });
+			game.Do("click Fast Forward");
+			Assert.False(play.GetButton(Toolbar.ButtonTypes.FastForwardButton).ToggleState);
+
+			// A toolbar that is subscribed to before its Start runs.
+			Toolbar extra = new GameObject("Toolbar 2").AddComponent<Toolbar>();
+			ToolbarButton button = new GameObject("Extra").AddComponent<ToolbarButton>();
+			button.size = new Vector2(48, 48);
+			button.skin = play.Buttons[0].skin;
+			button.ToolTip = "Extra";
+			extra.Buttons = new[] { button };
+			extra.TooltipSkin = play.TooltipSkin;
+			extra.Top = 100;
+			ToolbarButton heard = null;
+			extra.SubscribeToButtonPresses(b => heard = b);
+			game.Do("wait 0.1");
+			extra.Visible = true;
+			game.Do("wait 0.1", "click Extra");
+			Assert.Same(button, heard);
+			game.NoExceptions();
+		}
+	}
+
 	static Block NewBlock(ShapeCreator.ShapeTypes shape, Color color)
 	{
 		Block block = ((Transform)Object.Instantiate(GameObjects.Instance.MediumBlock)).GetComponent<Block>();
