@@ -92,8 +92,7 @@ public class TipArea : MonoBehaviour , IGUIScreen {
 	}
 	
 	/// <summary>
-	/// Leaves checkBack and typeComplete as the last call set them; a checkBack still set would
-	/// hide both buttons.
+	/// Clears checkBack and typeComplete, since a checkBack still set would hide both buttons.
 	/// </summary>
 	public void Show(string tip, string buttonOneText, string buttonTwoText, TipAreaButtonClicked buttonOneCallback, TipAreaButtonClicked buttonTwoCallBack)
 	{
@@ -104,6 +103,8 @@ public class TipArea : MonoBehaviour , IGUIScreen {
 		secondButtonText = buttonTwoText;
 		callBack = buttonOneCallback;
 		secondButtonCallBack = buttonTwoCallBack;
+		checkBack = null;
+		typeComplete = null;
 	}
 	
 	
@@ -117,6 +118,7 @@ public class TipArea : MonoBehaviour , IGUIScreen {
 		this.callBack = callBack;		
 		checkBack = null;
 		this.typeComplete = typeComplete;
+		typeCompleteCalled = false;
 	}	
 
 	/// <summary>
@@ -135,8 +137,8 @@ public class TipArea : MonoBehaviour , IGUIScreen {
 	}
 	
 	/// <summary>
-	/// Only this overload clears typeCompleteCalled, so any other overload with a typeComplete
-	/// callback cannot fire it a second time.
+	/// Like the other overload with a typeComplete callback, this clears typeCompleteCalled so the
+	/// new callback fires once its text is typed.
 	/// </summary>
 	public void Show(string tip, TipAreaCheck checkBack, TipAreaButtonClicked callBack, TypewriterComplete typeComplete )
 	{

@@ -159,6 +159,25 @@ public class TutorialTests
 	}
 
 	[Fact]
+	public void EachTipStartsFreeOfTheLastTipsCheckAndTypingCallback()
+	{
+		using (var game = new TestGame())
+		{
+			int firstTyped = 0, thirdTyped = 0;
+			TipArea.Instance.Show("First tip", () => false, () => { }, () => firstTyped++);
+			Until(game, "First tip"); game.Do("wait 3");
+			Assert.Equal(1, firstTyped);
+			TipArea.Instance.Show("Second tip", "No", "Yes", () => { }, () => { });
+			Until(game, "\"Yes\"");
+			Assert.NotNull(game.Control("No"));
+			TipArea.Instance.Show("Third tip", "OK", () => { }, () => thirdTyped++);
+			Until(game, "\"OK\"");
+			Assert.Equal(1, thirdTyped);
+			game.NoExceptions();
+		}
+	}
+
+	[Fact]
 	public void FacebookPlayerIsGreetedByName()
 	{
 		using (var game = new TestGame(facebook: true))
