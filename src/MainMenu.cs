@@ -683,7 +683,7 @@ public class MainMenu : MonoBehaviour, IGUIScreen
                 if(!showFriendsLevels)
                 {
                     
-                    Rect friendsOnlyRect = new Rect(315, 67, 170, 23);
+                    Rect friendsOnlyRect = CalcRect(315, 67, 170, 23);
                     if(GUI.Button(friendsOnlyRect, "Show Friends Levels Only"))
                     {
                         showFriendsLevels = true;
@@ -696,7 +696,7 @@ public class MainMenu : MonoBehaviour, IGUIScreen
                 else
                 {
                    
-                    Rect showAllRect = new Rect(315, 67, 170, 23);
+                    Rect showAllRect = CalcRect(315, 67, 170, 23);
                     if (GUI.Button(showAllRect, "Show All Levels"))
                     {
                         showFriendsLevels = false;
@@ -785,7 +785,7 @@ public class MainMenu : MonoBehaviour, IGUIScreen
        // happens to be exactly full still offers Next, which then returns fewer rows.
        if(UserServices.Instance.UserLevelsService.UserLevels.Count == recordsPerPage)
        {
-           Rect nextPageRect = new Rect(470, 357, 100, 23);
+           Rect nextPageRect = CalcRect(470, 357, 100, 23);
            if(GUI.Button(nextPageRect, "Next Page"))
            {
                levelsCurrentPage++;
@@ -796,7 +796,7 @@ public class MainMenu : MonoBehaviour, IGUIScreen
        // Previous Page is hidden on page 1, so the page number never drops below 1.
        if(levelsCurrentPage > 1)
        {
-           Rect prevPageRect = new Rect(315, 357, 100, 23);
+           Rect prevPageRect = CalcRect(315, 357, 100, 23);
            if(GUI.Button(prevPageRect, "Previous Page"))
            {
                levelsCurrentPage--;

@@ -115,6 +115,27 @@ public class CommunityTests
 	}
 
 	[Fact]
+	public void FriendsAndPageButtonsSitOnTheWhiteboardWithTheOtherControls()
+	{
+		using (var game = Community(Seeded(Belts, "A1", "A2", "A3", "A4", "A5", "A6")))
+		{
+			// The menu's layout is 600x450, centred: Main Menu is at (305, 390) in it.
+			Rect menu = game.Control("Main Menu").Rect;
+			AssertAt(game, "Show Friends Levels Only", menu, 315, 67);
+			AssertAt(game, "Next Page", menu, 470, 357);
+			game.Do("click Next Page", "wait 1");
+			AssertAt(game, "Previous Page", menu, 315, 357);
+			game.NoExceptions();
+		}
+	}
+
+	static void AssertAt(TestGame game, string caption, Rect menu, float left, float top)
+	{
+		Rect rect = game.Control(caption).Rect;
+		Assert.Equal((menu.x - 305 + left, menu.y - 390 + top), (rect.x, rect.y));
+	}
+
+	[Fact]
 	public void ContinueWithoutStarsSendsNoRating()
 	{
 		DataServer server = Seeded(Quick, "Q");
