@@ -98,7 +98,7 @@ public class Inventory : MonoBehaviour, IGUIScreen
         {
             // Fades Alpha from 1 to 0 over 0.2 seconds; created once and restarted on later
             // closes.
-            outAnimation = new FloatEaseInOutAnimation(1.0f, 0.2f, 1, 0, "Alpha", this);
+            outAnimation = new FloatEaseInOutAnimation(0, 0.2f, 1, 0, "Alpha", this);
             outAnimation.OnAnimationCompleted += outAnimation_OnAnimationCompleted;
         }
         outAnimation.Start();

@@ -164,19 +164,19 @@ internal class PauseDialogLevelDesignMode : IGUIDialog
         }
 
         Rect quitRect = new Rect(mainBoxRect.x + 87, mainBoxRect.y + 358, 99, 32);
-        if (GUI.Button(quitRect, "Quit"))
+        if (GUI.Button(quitRect, "Quit") && !closing)
         {
             closing = true;
             returnToGame = false;
             TuneHandler.Instance.PlaySound(TuneHandler.InGameSounds.ButtonClickMenu);
-            // Both buttons start the same slide-out to +400 and fade-out; the action runs only
-            // once it finishes.
+            // Both buttons start the same slide-out to +400 and fade-out, once; the action runs
+            // only when it finishes.
             xAnimation.InitialiseEased(0, 400, animationDuration);
             alphaAnimation.InitialiseEased(1, 0, animationDuration);
         }
 
         Rect continueRect = new Rect(mainBoxRect.x + 351, mainBoxRect.y + 358, 99, 32);
-        if (GUI.Button(continueRect, "Continue"))
+        if (GUI.Button(continueRect, "Continue") && !closing)
         {
             closing = true;
             returnToGame = true;

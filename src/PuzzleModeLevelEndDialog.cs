@@ -39,9 +39,8 @@ public class PuzzleModeLevelEndDialog : IGUIDialog {
        
         GUI.Box(CalcRect(99, 99, 403, 252), "");
 
-        // These button rects are absolute screen coordinates, unlike the box drawn through
-        // CalcRect.
-        Rect rct = new Rect(350, 255, 106, 77);
+        // The buttons are placed through CalcRect like the box, so they stay on it.
+        Rect rct = CalcRect(350, 255, 106, 77);
 
         if (GUI.Button(rct, "Next Level"))
         {
@@ -79,7 +78,7 @@ public class PuzzleModeLevelEndDialog : IGUIDialog {
             }
             close = true;
         }
-        Rect rct2 = new Rect(150, 255, 106, 77);
+        Rect rct2 = CalcRect(150, 255, 106, 77);
 
         if (GUI.Button(rct2, "Main Menu"))
         {
