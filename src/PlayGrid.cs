@@ -288,10 +288,16 @@ public class PlayGrid : MonoBehaviour
     }
 
     /// <summary>
-    /// Stacks a block one unit above the selected one and makes it the column's top.
+    /// Stacks a block one unit above the selected one and makes it the column's top, up to 9 blocks.
     /// </summary>
     public void RaiseBlock(GridSegment selectedSegment)
     {
+        // The level string gives each column's height as one digit, so a column stops at 9 blocks.
+        if (selectedSegment.Z >= 8)
+        {
+            return;
+        }
+
         //Create a new block ontop of the one selected
 
         float x = selectedSegment.transform.position.x;
@@ -318,8 +324,8 @@ public class PlayGrid : MonoBehaviour
             for (int y = 0; y < gridHeight; y++)
             {
                 GridSegment segment = gridSegments[x, y];
-                // Assumes every cell is non-null; only unused ground-level blocks are hidden.
-                if (segment.Z == 0 && !segment.InUse)
+                // Empty ('0') cells are skipped; only unused ground-level blocks are hidden.
+                if (segment != null && segment.Z == 0 && !segment.InUse)
                 {
                     segment.MakeFauxInvisible();
                 }
@@ -333,8 +339,8 @@ public class PlayGrid : MonoBehaviour
         if (selectedSegment != null)
         {
             GridSegment segmentToLower = null;
-            // Finds the block directly below by scanning the scene; if none exists, segmentToLower
-            // stays null and the next line throws.
+            // Finds the block directly below by scanning the scene; a hidden tile has none and stays
+            // as it is.
             GridSegment[] segments = FindObjectsOfType(typeof(GridSegment)) as GridSegment[];
             foreach (GridSegment segment in segments)
             {
@@ -342,6 +348,10 @@ public class PlayGrid : MonoBehaviour
                 {
                     segmentToLower = segment;
                 }
+            }
+            if (segmentToLower == null)
+            {
+                return;
             }
 
             gridSegments[segmentToLower.X, segmentToLower.Y] = segmentToLower;
@@ -352,7 +362,7 @@ public class PlayGrid : MonoBehaviour
 
     /// <summary>
     /// Inverse of CreateGrid's input: each top block's Z+1 as a digit, rows joined by ';'. Example:
-    /// a 2x2 grid of heights 1,2 / 1,1 gives "12;11"; a null cell gives '0'. A Z of 9 or more writes two digits.
+    /// a 2x2 grid of heights 1,2 / 1,1 gives "12;11"; a null cell gives '0'. RaiseBlock keeps Z under 9, so each column is one digit.
     /// </summary>
     public string GridString
     {

@@ -122,8 +122,30 @@ public class DesignerTests
 			Apply(game, "Lower Blocks", 2, 0);
 			// Lowering a ground tile hides it, saved as an empty cell; Raise brings it back.
 			Assert.StartsWith("310111111111;", Grid().GridString);
+			// A hidden tile lit in raise mode, then pressed in lower mode, stays as it is.
+			game.Do("click Raise Blocks", "point -4 7", "click Lower Blocks", "press Fire1", "point", "click Lower Blocks");
+			Assert.StartsWith("310111111111;", Grid().GridString);
 			Apply(game, "Raise Blocks", 2, 0);
 			Assert.StartsWith("311111111111;", Grid().GridString);
+			// A column's height is saved as one digit: it stops at 9. (The button by its place: its tooltip's label
+			// has the same caption.)
+			for (int i = 0; i < 9; i++)
+				game.Do("click 510 34", "point -3 7", "press Fire1", "point", "click 510 34");
+			Assert.StartsWith("311911111111;", Grid().GridString);
+			game.NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void LoweringAllUnusedBlocksHidesThemAndSkipsEmptyCells()
+	{
+		using (var game = Member("Level Designer"))
+		{
+			GameManager.Instance.testsave = "101;121|||";
+			GameManager.Instance.LoadLevel(-4);
+			game.Do("wait 0.5");
+			Grid().LowerAllUnusedBlocks();
+			Assert.Equal("000;020", Grid().GridString);
 			game.NoExceptions();
 		}
 	}
