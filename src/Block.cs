@@ -120,6 +120,7 @@ public class Block : MonoBehaviour
 		set
 		{
 			renderer.material.color = value;
+			destinationColor = value;
 		}
 	}
 	

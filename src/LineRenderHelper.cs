@@ -12,7 +12,7 @@ public class LineRenderHelper : MonoBehaviour
 	private Vector3 startPos;
 	private Vector3 endPos;
 	
-	private ArrayList lineArray;
+	private ArrayList lineArray = new ArrayList();
 	
 	private LineRenderer lineRenderer;
 	
@@ -25,9 +25,6 @@ public class LineRenderHelper : MonoBehaviour
 		{
 			Debug.LogError("There is no line renderer for the LineRenderHelper to use!");	
 		}
-
-		lineArray = new ArrayList();
-		 
 	}
 	
 	// Update is called once per frame

@@ -389,7 +389,7 @@ public class MachineObject : MonoBehaviour
                 //If we dont have any more of this 'rSame' machine objects
                 //then we should set the machine object factory to an empty
                 //state, otherwise it will become stuck if it tries creating another instance
-                if(inventoryItem.HasStock)
+                if(inventoryItem != null && inventoryItem.HasStock)
                     GameManager.Instance.MachineObjectFactory.CreateEditableMachineObject(type,this.InventoryItem,rotation); 
                 else
                     GameManager.Instance.StateManager.CurrentGameState=StateManager.GameState.Playing;
@@ -654,7 +654,7 @@ public class MachineObject : MonoBehaviour
                }
                else
                {
-                   RenderHighlight();
+                   RenderLockedHighlight();
                }
                 hightlightedForSelection = true;
             }

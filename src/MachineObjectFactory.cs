@@ -141,11 +141,11 @@ public class MachineObjectFactory : ScriptableObject
 			break;
 		}
 		
-		// This only logs; execution carries on, and the GetComponent call below is then made on a
-		// null reference.
+		// With nothing cloned there is no new part, so the editable object stays as it was.
 		if(null == objectToClone)
 		{
 			DebugHelper.Log("MachineObjectFactory.CreateEditableMachineObject - t = null object");
+			return;
 		}
 		
 		// The prefab must carry a MachineObject component; if it does not, the "as" cast yields

@@ -41,6 +41,11 @@ public class MachinePartTests
 			Assert.Equal(3, Blocks().Count);
 			Assert.All(Blocks(), b => Assert.Equal(ShapeCreator.ShapeTypes.MediumCube, b.ShapeType));
 			Assert.All(Blocks(), b => Assert.Equal(Color.white, b.MaterialColor));
+			// A colour set on a block already there stays.
+			Block first = Blocks().First();
+			first.MaterialColor = Color.blue;
+			game.Do("wait 0.5");
+			Assert.Equal(Color.blue, first.renderer.material.color);
 			game.Do("click Play", "wait 0.1");
 			Assert.Empty(Blocks());
 			game.NoExceptions();
@@ -212,6 +217,39 @@ public class MachinePartTests
 			Assert.InRange(rebuilt, 0.2f, 0.26f);
 			Assert.Equal(new Vector3(-4, 0.6f, 1).ToString(), Blocks().Single().transform.position.ToString());
 			Assert.All(lines, l => Assert.False(l.enabled));
+			game.NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void TeleporterLineIsSetUpTheFrameThePartIsMade()
+	{
+		using (var game = FreePlay())
+		{
+			MachineObjectFactory factory = GameManager.Instance.MachineObjectFactory;
+			factory.CreateEditableMachineObject(Type.Teleport, null, 0);
+			LineRenderHelper line = factory.EditableMachineObject.GetComponentInChildren<LineRenderHelper>();
+			line.Show = true;
+			line.SetPositions(Vector3.zero, new Vector3(4, 0, 0));
+			LineRenderer renderer = line.GetComponent<LineRenderer>();
+			Assert.Equal(new Vector3(4, 0, 0), renderer.GetPosition(4));
+			game.Do("wait 0.1");
+			Assert.Equal(new Vector3(4, 0, 0), renderer.GetPosition(4));
+			game.NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void PlacingAPartWithoutStockOrOneWithoutAPrefabEndsPlacing()
+	{
+		using (var game = FreePlay())
+		{
+			GameManager.Instance.StateManager.CurrentGameState = StateManager.GameState.Playing_PlacingObject;
+			Place(Type.Dumper, 0, 5, 5);
+			Assert.True(Part(Type.Dumper).Placed);
+			Assert.Equal(StateManager.GameState.Playing, GameManager.Instance.StateManager.CurrentGameState);
+			GameManager.Instance.MachineObjectFactory.CreateEditableMachineObject(Type.ConveyorLeft, null, 0);
+			Assert.Null(GameManager.Instance.MachineObjectFactory.EditableMachineObject);
 			game.NoExceptions();
 		}
 	}
