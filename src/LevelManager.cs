@@ -211,8 +211,8 @@ public class LevelManager : ScriptableObject
             Vector3 v111 = new Vector3 (4.55f, 0.01f, -5.7f);
             Transform b1 = b11;
             Vector3 v11 = v111;
-            // An all-zero quaternion is passed as the rotation.
-            Quaternion q = new Quaternion (0, 0, 0, 0);
+            // Spawned unrotated.
+            Quaternion q = Quaternion.identity;
             // Instantiate is called on every BOSSATRON load, so loading such a level twice spawns
             // a second copy.
             Instantiate (b1, v11, q);

@@ -71,9 +71,8 @@ public class RailsMover : MonoBehaviour
 		// Heading in degrees around Y, from -180 to 180, while eulerAngles.y runs 0 to 360.
 		float actualTarget = Mathf.Atan2((target.x - this.transform.position.x), (target.z - this.transform.position.z)) * Mathf.Rad2Deg;
 		
-		// Maps only an exact -90 into the 0 to 360 range; other negative headings are compared as
-		// they are.
-		if(actualTarget == -90.0f) actualTarget = 270.0f;
+		// Maps negative headings into the 0 to 360 range of eulerAngles.y.
+		if(actualTarget < 0.0f) actualTarget += 360.0f;
 		
 		float currentRot = this.transform.eulerAngles.y;
 		

@@ -111,6 +111,22 @@ public class FinaleTests
 	}
 
 	[Fact]
+	public void BossatronTurnsToATargetBehindItOnTheLeft()
+	{
+		using (var game = new TestGame())
+		{
+			GameObject boss = StartBossLevel(game);
+			RailsMover mover = boss.GetComponent<RailsMover>();
+			mover.rotationSpeed = 360;
+			Vector3 start = boss.transform.position;
+			mover.Target = start + new Vector3(-2, 0, -1);
+			game.Do("wait 2");
+			Assert.True(boss.transform.position.x < start.x - 1);
+			game.NoExceptions();
+		}
+	}
+
+	[Fact]
 	public void TenBlocksIntoTheBossatronBeatItAndMainMenuRecords51()
 	{
 		using (var game = new TestGame())
