@@ -68,6 +68,7 @@ public class CommunityTests
 		SaveLevels(server, "1000009", "bob", Belts, "B1", "B2", "B3");
 		using (var game = Community(server))
 		{
+			List<string> posts = game.RecordPosts();
 			Assert.Equal(new[] { "B3", "B2", "B1", "A4", "A3" }, UserServices.Instance.UserLevelsService.UserLevels.Select(l => l.LevelName));
 			Assert.NotNull(Row("B3"));
 			Assert.Equal("B3 - (not rated)", Row("B3").Text);
@@ -92,6 +93,8 @@ public class CommunityTests
 			Assert.Equal("A2 - (4 Stars)", Row("A2").Text);
 			Assert.True(Ticked(Row("A2")));
 			Assert.False(Ticked(Row("A1")));
+			Assert.Contains(posts, url => url.EndsWith("RateUserDefinedLevel.aspx"));
+			Assert.All(posts, url => Assert.StartsWith("https://", url));
 			game.NoExceptions();
 		}
 	}
