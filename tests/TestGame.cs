@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using DataServices;
@@ -39,9 +40,9 @@ public sealed class TestGame : IDisposable
 	}
 
 	/// <summary>The address of every post the game makes from now on.</summary>
-	public System.Collections.Generic.List<string> RecordPosts()
+	public List<string> RecordPosts()
 	{
-		var urls = new System.Collections.Generic.List<string>();
+		var urls = new List<string>();
 		var handler = Engine.WebHandler;
 		Engine.WebHandler = (url, fields) => { urls.Add(url); return handler(url, fields); };
 		return urls;
