@@ -10,19 +10,14 @@ public class PromoCodeActivationDialog : IGUIDialog
 	
 	public bool UpdateGUI ()
 	{
-		Rect r = new Rect (100, 100, Screen.width - 200, Screen.height - 200);
-		GUI.Box (r, "");
-		Rect t2 = new Rect (100, 100, Screen.width - 200, Screen.height - 200);
-		GUI.Box (t2, "");
+		GUI.Box (new Rect (100, 100, Screen.width - 200, Screen.height - 200), "");
+		GUI.Box (new Rect (100, 100, Screen.width - 200, Screen.height - 200), "");
 
-		Rect t3 = new Rect (100, 100, Screen.width - 200, Screen.height - 200);
-		GUI.Box (t3, "");
+		GUI.Box (new Rect (100, 100, Screen.width - 200, Screen.height - 200), "");
 
-		Rect t = new Rect (100, 100, Screen.width - 200, Screen.height - 200);
-		GUI.Box (t, "Upgrade");
+		GUI.Box (new Rect (100, 100, Screen.width - 200, Screen.height - 200), "Upgrade");
 
-		Rect mt = new Rect (130, 150, Screen.width - 260, 100);
-		GUI.Label (mt, "Please wait.", GUI.skin.customStyles [0]);
+		GUI.Label (new Rect (130, 150, Screen.width - 260, 100), "Please wait.", GUI.skin.customStyles [0]);
 		return !active;
 	}
 	

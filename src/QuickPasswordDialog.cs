@@ -14,17 +14,13 @@ public class QuickPasswordDialog : IGUIDialog
 	public bool UpdateGUI()
 	{
 		bool clicked = false;
-		Rect button2 = new Rect(100, 100, Screen.width - 200, Screen.height - 200);
-		GUI.Box(button2, "");
+		GUI.Box(new Rect(100, 100, Screen.width - 200, Screen.height - 200), "");
 		
-		Rect button = new Rect(100, 100, Screen.width - 200, Screen.height - 200);
-		GUI.Box(button, "");
+		GUI.Box(new Rect(100, 100, Screen.width - 200, Screen.height - 200), "");
 		
-		Rect button3 = new Rect(100, 100, Screen.width - 200, Screen.height - 200);
-		GUI.Box(button3, "");
+		GUI.Box(new Rect(100, 100, Screen.width - 200, Screen.height - 200), "");
 		
-		Rect button4 = new Rect(100, 100, Screen.width - 200, Screen.height - 200);
-		GUI.Box(button4, Header);
+		GUI.Box(new Rect(100, 100, Screen.width - 200, Screen.height - 200), Header);
 		
 		Rect textArea = new Rect(100, 180, Screen.width - 200, 40);
 		GUI.Label(textArea, DialogText, GUI.skin.customStyles[0]);
