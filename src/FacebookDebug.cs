@@ -54,8 +54,8 @@ public class FacebookDebug : IGUIScreen
             Rect fqlResultRect = new Rect( 20, 270, Screen.width - 40, Screen.height - 290 );
             fqlResult = GUI.TextArea(fqlResultRect, fqlResult);
 
-            Rect resetButton = new Rect(Screen.width - 30, 12, 20, 20 );
-            if ( GUI.Button( resetButton, "X" ) )
+            Rect closeButton = new Rect(Screen.width - 30, 12, 20, 20 );
+            if ( GUI.Button( closeButton, "X" ) )
             {
                 visible = false;
             }

@@ -130,7 +130,7 @@ public class FacebookUser
         DebugHelper.Log( string.Format( "Load user ({0})", UID ) );
         
         status = FaceBookHelper.FacebookObjectStatus.Loading;
-        string test =
+        string query =
             string.Format( "SELECT uid, first_name, last_name, name, pic_small, pic_big, pic_square, pic, username FROM user WHERE uid={0}", UID );
         
         if ( true == FaceBookHelper.Instance.EmulateConnection )
@@ -145,7 +145,7 @@ public class FacebookUser
         else
         {
             DebugHelper.Log( "Calling FQL to load user" );
-            FaceBookHelper.Instance.RunQuery( test, LoadUserCallBack );
+            FaceBookHelper.Instance.RunQuery( query, LoadUserCallBack );
         }
         
         

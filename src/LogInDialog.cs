@@ -134,7 +134,7 @@ public class LogInDialog : IGUIDialog
 	//-------------------------------------------------------------------------------------------
 	private void GetUserReference()
 	{
-		Encode e = ScriptableObject.CreateInstance("Encode")as Encode;
+		Encode encoder = ScriptableObject.CreateInstance("Encode")as Encode;
 
 		if(progressDialog == null)
 		{
@@ -147,11 +147,11 @@ public class LogInDialog : IGUIDialog
 		
 		WebServiceCaller.Instance.Reset();
 		WebServiceCaller.Instance.AddParameter("UserReference",UserName);
-		WebServiceCaller.Instance.AddParameter("Password",e.Md5Sum(Password));
+		WebServiceCaller.Instance.AddParameter("Password",encoder.Md5Sum(Password));
 		WebServiceCaller.Instance.BeginCall("https://www.zalravex.example/DataServices/GetUserReference.aspx",
 		                                    new WebServiceCaller.CallComplete(GetUserReferenceComplete));
 		
-		GameObject.Destroy(e);
+		GameObject.Destroy(encoder);
 	}
 	private void GetUserDetails()
 	{

@@ -27,8 +27,8 @@ public class PromoCodeDialog : IGUIDialog {
         GUI.Label(heading2Rect, "This version of the Machine is currently in beta testing so it cannot yet be purchased.\n\nIf you've been given a promotional code to access the machine please enter it below.", GUI.skin.customStyles[0]);
 
 
-        Rect code = new Rect(115, 210, 150, 25);
-        GUI.Label(code, "Enter Promotional Code :");
+        Rect codeLabel = new Rect(115, 210, 150, 25);
+        GUI.Label(codeLabel, "Enter Promotional Code :");
         // The text is kept across frames in promoCode; a TextArea accepts newlines, and they go to
         // Process as typed.
         promoCode = GUI.TextArea(new Rect(260, 208, 150, 25), promoCode);

@@ -189,8 +189,8 @@ public class UserSignIn : MonoBehaviour
             {
                 dialogActive = false;
             }
-            Rect closeButton2 = new Rect(Screen.width/2 + 30, box.y + height - 40, 100, 25);
-            if(GUI.Button( closeButton2, "Try Again" ))
+            Rect tryAgainButton = new Rect(Screen.width/2 + 30, box.y + height - 40, 100, 25);
+            if(GUI.Button( tryAgainButton, "Try Again" ))
             {
                 currentStatus = DialogStatus.DialogOpen;
             }

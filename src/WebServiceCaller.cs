@@ -7,7 +7,7 @@ public class WebServiceCaller : MonoBehaviour
 {
 	private int id;
 	private Dictionary<string, string> parameters;
-	private Dictionary<int, CallComplete> stack;
+	private Dictionary<int, CallComplete> pendingCallbacks;
 	private string addressToCall;
 	private CallComplete onCallComplete;
 
@@ -41,9 +41,9 @@ public class WebServiceCaller : MonoBehaviour
 
 	public void BeginCall(string URL, CallComplete CallCompleteCallback)
 	{
-		if (stack == null)
+		if (pendingCallbacks == null)
 		{
-			stack = new Dictionary<int, CallComplete>();
+			pendingCallbacks = new Dictionary<int, CallComplete>();
 		}
 		// Result and Errored are shared by all calls, so a newer call overwrites what an earlier
 		// caller would read.
@@ -57,7 +57,7 @@ public class WebServiceCaller : MonoBehaviour
 		}
 		id++;
 		// The id keys the callback so the coroutine can find and remove it once its reply arrives.
-		stack.Add(id, CallCompleteCallback);
+		pendingCallbacks.Add(id, CallCompleteCallback);
 		this.StartCoroutine("MakeCall", id);
 	}
 
@@ -134,10 +134,10 @@ public class WebServiceCaller : MonoBehaviour
 		CallResult.Dispose();
 		// The callback runs after Errored, Result and ErrorDetail are set, so it can read them
 		// directly.
-		if (stack[id] != null)
+		if (pendingCallbacks[id] != null)
 		{
-			stack[id]();
+			pendingCallbacks[id]();
 		}
-		stack.Remove(id);
+		pendingCallbacks.Remove(id);
 	}
 }
