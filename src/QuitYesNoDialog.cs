@@ -41,26 +41,25 @@ internal class QuitYesNoDialog : IGUIDialog
         }
         this.xAnimation.Update();
         this.alphaAnimation.Update();
-        Color color = GUI.color;
-        Color color2 = new Color(1f, 1f, 1f, this.alphaAnimation.Value);
-        GUI.color = color2;
-        bool flag = false;
-        GUISkin skin = GUI.skin;
+        Color oldColor = GUI.color;
+        GUI.color = new Color(1f, 1f, 1f, this.alphaAnimation.Value);
+        bool closeDialog = false;
+        GUISkin oldSkin = GUI.skin;
         GUI.skin = GameObjects.Instance.NewPauseSkin;
         // Layout follows the skin's box background texture, so the dialog resizes with that image
         // and the button offsets assume its size.
-        int num = GUI.skin.box.normal.background.width / 2;
-        int num2 = GUI.skin.box.normal.background.height / 2;
+        int halfWidth = GUI.skin.box.normal.background.width / 2;
+        int halfHeight = GUI.skin.box.normal.background.height / 2;
         int width = GUI.skin.box.normal.background.width;
         int height = GUI.skin.box.normal.background.height;
-        Rect rect = new Rect((float)(Screen.width / 2 - num) + this.xAnimation.Value, (float)(Screen.height / 2 - num2), (float)width, (float)height);
-        GUI.Box(rect, "");
-        Rect rect2 = new Rect(rect.x + 18f, rect.y + 100f, 492f, 170f);
-        GUI.Label(rect2, "Are you sure you want to quit?", GUI.skin.customStyles[0]);
-        Rect rect3 = new Rect(rect.x + 87f, rect.y + 300f, 99f, 32f);
+        Rect popupRect = new Rect(Screen.width / 2 - halfWidth + this.xAnimation.Value, Screen.height / 2 - halfHeight, width, height);
+        GUI.Box(popupRect, "");
+        Rect questionRect = new Rect(popupRect.x + 18f, popupRect.y + 100f, 492f, 170f);
+        GUI.Label(questionRect, "Are you sure you want to quit?", GUI.skin.customStyles[0]);
+        Rect yesButtonRect = new Rect(popupRect.x + 87f, popupRect.y + 300f, 99f, 32f);
         // Clicks are ignored while the slide is still running, so a press during the entry or exit
         // animation cannot restart it.
-        if (GUI.Button(rect3, "Yes") && !this.xAnimation.Active)
+        if (GUI.Button(yesButtonRect, "Yes") && !this.xAnimation.Active)
         {
             this.closing = true;
             this.returnToPause = false;
@@ -70,8 +69,8 @@ internal class QuitYesNoDialog : IGUIDialog
             this.xAnimation.InitialiseEased(0f, 400f, this.animationDuration);
             this.alphaAnimation.InitialiseEased(1f, 0f, this.animationDuration);
         }
-        Rect rect4 = new Rect(rect.x + 351f, rect.y + 300f, 99f, 32f);
-        if (GUI.Button(rect4, "No") && !this.xAnimation.Active)
+        Rect noButtonRect = new Rect(popupRect.x + 351f, popupRect.y + 300f, 99f, 32f);
+        if (GUI.Button(noButtonRect, "No") && !this.xAnimation.Active)
         {
             this.closing = true;
             this.returnToPause = true;
@@ -85,7 +84,7 @@ internal class QuitYesNoDialog : IGUIDialog
         {
             if (this.returnToPause)
             {
-                flag = true;
+                closeDialog = true;
                 // The No path reopens whichever pause dialog matches the mode it came from and
                 // passes the saved state on.
                 if (!this.fromDesignMode)
@@ -103,11 +102,11 @@ internal class QuitYesNoDialog : IGUIDialog
             }
             else
             {
-                flag = true;
+                closeDialog = true;
                 GameManager.Instance.StateManager.CurrentGameState = StateManager.GameState.MainMenu;
             }
         }
-        GUI.skin = skin;
-        return flag;
+        GUI.skin = oldSkin;
+        return closeDialog;
     }
 }
