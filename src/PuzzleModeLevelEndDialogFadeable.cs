@@ -23,16 +23,16 @@ public class PuzzleModeLevelEndDialogFadeable : FadeDialog
         {
             this.Initialise();
         }
-        GUISkin skin = GUI.skin;
-        bool flag = false;
-        bool flag2 = false;
+        GUISkin oldSkin = GUI.skin;
+        bool closeDialog = false;
+        bool showBuyNow = false;
         GUI.skin = GameObjects.Instance.LevelCompleteSkin;
         // The dialog is a fixed 403 by 252 box centred on screen; integer division means odd
         // screen sizes shift it half a pixel left or up.
-        Rect rect = new Rect((float)(Screen.width / 2 - 201), (float)(Screen.height / 2 - 126), 403f, 252f);
-        GUI.Box(rect, "");
-        Rect rect2 = new Rect(rect.x + 251f, rect.y + 156f, 106f, 77f);
-        if (GUI.Button(rect2, "Next Level"))
+        Rect boxRect = new Rect(Screen.width / 2 - 201, Screen.height / 2 - 126, 403f, 252f);
+        GUI.Box(boxRect, "");
+        Rect nextLevelRect = new Rect(boxRect.x + 251f, boxRect.y + 156f, 106f, 77f);
+        if (GUI.Button(nextLevelRect, "Next Level"))
         {
             // Progress is recorded before the level is destroyed, since UpdateNotes reads the
             // current level's number and cash figures.
@@ -44,14 +44,14 @@ public class PuzzleModeLevelEndDialogFadeable : FadeDialog
             {
                 if (!UserServices.Instance.IsUserSignedIn)
                 {
-                    flag2 = true;
+                    showBuyNow = true;
                 }
                 else if (UserServices.Instance.UserNotes.MemberLevel < 1)
                 {
-                    flag2 = true;
+                    showBuyNow = true;
                 }
             }
-            if (flag2)
+            if (showBuyNow)
             {
                 BuyNowDialog buyNowDialog = new BuyNowDialog();
                 GUIManager.Instance.AddDialog(buyNowDialog);
@@ -61,24 +61,24 @@ public class PuzzleModeLevelEndDialogFadeable : FadeDialog
                 GameManager.Instance.LoadLevel(GameManager.Instance.CurrentLevel.LevelData.LevelNumber + 1);
             }
             // Returning true tells the caller the dialog is finished, whichever path was taken.
-            flag = true;
+            closeDialog = true;
         }
-        Rect rect3 = new Rect(rect.x + 51f, rect.y + 156f, 106f, 77f);
-        if (GUI.Button(rect3, "Main Menu"))
+        Rect mainMenuRect = new Rect(boxRect.x + 51f, boxRect.y + 156f, 106f, 77f);
+        if (GUI.Button(mainMenuRect, "Main Menu"))
         {
             this.UpdateNotes();
             GameManager.Instance.StateManager.CurrentGameState = StateManager.GameState.MainMenu;
-            flag = true;
+            closeDialog = true;
         }
-        GUI.skin = skin;
-        if (flag)
+        GUI.skin = oldSkin;
+        if (closeDialog)
         {
             // Resetting the flag makes a reused instance build a fresh ticker tape the next time
             // it is drawn.
             this.needsInitialising = true;
             this.ttDialog.Complete();
         }
-        return flag;
+        return closeDialog;
     }
 
     private void UpdateNotes()
