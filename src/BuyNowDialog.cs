@@ -19,9 +19,7 @@ public class BuyNowDialog : IGUIDialog
 	{
 		int centerX = Screen.width / 2 - 240 + x ;
 		int centerY = Screen.height / 2 - 190 + y; 
-		Rect ret = new Rect( centerX - 60, centerY - 35, width, height );
-		
-		return ret;
+		return new Rect( centerX - 60, centerY - 35, width, height );
 	}
 	
 	

@@ -29,9 +29,7 @@ public class CommunityLevelCompleteDialog : IGUIDialog {
 	{
 		int centerX = Screen.width / 2 - (423 / 2);
 		int centerY = Screen.height / 2 - (302 / 2);
-		Rect ret = new Rect( centerX + (x - 89), centerY + (y - 74), width, height );
-		
-		return ret;
+		return new Rect( centerX + (x - 89), centerY + (y - 74), width, height );
 	}
 	
 	
