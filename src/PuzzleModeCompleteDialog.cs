@@ -26,8 +26,7 @@ public partial class PuzzleModeCompleteDialog : FadeDialog {
 
     private Rect CalcRect(int left, int top, int width, int height)
     {
-        Rect vec = new Rect(left, top, width, height);
-        return vec;
+        return new Rect(left, top, width, height);
     }
 
     public void SetAcievement(AchievementDialog.Achievements achievement)
@@ -71,10 +70,10 @@ public partial class PuzzleModeCompleteDialog : FadeDialog {
 
         if (timer > showButtonAfter)
         {
-            Rect rct = new Rect(rctBox.x + 214, rctBox.y + 255, 96, 22);
+            Rect rctButton = new Rect(rctBox.x + 214, rctBox.y + 255, 96, 22);
             
 
-            if (GUI.Button(rct, "Main Menu"))
+            if (GUI.Button(rctButton, "Main Menu"))
             {
                 UpdateNotes();
                 // With an achievement, Facebook users go on to AchievementDialog, which returns
@@ -83,10 +82,10 @@ public partial class PuzzleModeCompleteDialog : FadeDialog {
                 {
                     if (UserServices.Instance.ServiceType == UserServices.UserServiceTypes.Facebook)
                     {
-                        AchievementDialog ceva = new AchievementDialog();
-                        ceva.CurrentAchievment = achievement;
-                        ceva.NextDialog = null;
-                        GUIManager.Instance.AddDialog(ceva);
+                        AchievementDialog achievementDialog = new AchievementDialog();
+                        achievementDialog.CurrentAchievment = achievement;
+                        achievementDialog.NextDialog = null;
+                        GUIManager.Instance.AddDialog(achievementDialog);
                     }
                     else
                     {

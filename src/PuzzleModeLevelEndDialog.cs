@@ -25,8 +25,7 @@ public class PuzzleModeLevelEndDialog : IGUIDialog {
         int boxY = halfHeight - boxHalfHeight;
         int boxX = halfWidth - boxHalfWidth;
 
-        Rect vec = new Rect(left + boxX, top + boxY, width, height);
-        return vec;
+        return new Rect(left + boxX, top + boxY, width, height);
     }
     public bool UpdateGUI()
     {
@@ -40,9 +39,9 @@ public class PuzzleModeLevelEndDialog : IGUIDialog {
         GUI.Box(CalcRect(99, 99, 403, 252), "");
 
         // The buttons are placed through CalcRect like the box, so they stay on it.
-        Rect rct = CalcRect(350, 255, 106, 77);
+        Rect nextLevelRect = CalcRect(350, 255, 106, 77);
 
-        if (GUI.Button(rct, "Next Level"))
+        if (GUI.Button(nextLevelRect, "Next Level"))
         {
             UpdateNotes();
             // The level number is still read from LevelData after DestroyLevel, so that object
@@ -78,9 +77,9 @@ public class PuzzleModeLevelEndDialog : IGUIDialog {
             }
             close = true;
         }
-        Rect rct2 = CalcRect(150, 255, 106, 77);
+        Rect mainMenuRect = CalcRect(150, 255, 106, 77);
 
-        if (GUI.Button(rct2, "Main Menu"))
+        if (GUI.Button(mainMenuRect, "Main Menu"))
         {
             UpdateNotes();
             GameManager.Instance.StateManager.CurrentGameState = StateManager.GameState.MainMenu;
