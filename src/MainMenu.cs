@@ -178,8 +178,7 @@ public class MainMenu : MonoBehaviour, IGUIScreen
          // The whiteboard is drawn a second time over the screen contents, tinted by
          // transitionAlpha. This is the fade overlay for a pending screen change. When nothing is
          // pending, alpha is 0 and the overlay is invisible.
-         Color c = new Color(1, 1, 1, transitionAlpha);
-         GUI.color = c;
+         GUI.color = new Color(1, 1, 1, transitionAlpha);
          GUI.DrawTexture(FixRect(whiteboardPosition), whiteboardTexture, ScaleMode.ScaleAndCrop, true,0);
          GUI.color = Color.white;
 
@@ -276,18 +275,17 @@ public class MainMenu : MonoBehaviour, IGUIScreen
 
    /// <summary>
    /// Layout rects are authored in a 600x450 space centred on the screen. On a 1024x768 screen, for
-   /// example, x gains 212 and y gains 159. Despite the names, screenOffx holds the vertical offset
-   /// and screenOffy the horizontal one.
+   /// example, x gains 212 and y gains 159.
    /// </summary>
    private Rect FixRect(Rect input)
    {
        var xOffset = Screen.width / 2;
        var yOffset = Screen.height / 2;
 
-       var screenOffx = yOffset - 225;
-       int screenOffy = xOffset - 300;
+       var screenOffy = yOffset - 225;
+       int screenOffx = xOffset - 300;
 
-       Rect correctRect = new Rect(input.left + screenOffy, input.top + screenOffx, input.width, input.height);
+       Rect correctRect = new Rect(input.left + screenOffx, input.top + screenOffy, input.width, input.height);
 
        return correctRect;
    }
@@ -300,10 +298,10 @@ public class MainMenu : MonoBehaviour, IGUIScreen
        var xOffet = Screen.width / 2;
        var yOffset = Screen.height / 2;
 
-       var screenOffx = yOffset - 225;
-       int screenOffy = xOffet - 300;
+       var screenOffy = yOffset - 225;
+       int screenOffx = xOffet - 300;
 
-       Rect correctRect = new Rect((left + screenOffy), (top + screenOffx), width, height);
+       Rect correctRect = new Rect((left + screenOffx), (top + screenOffy), width, height);
 
        return correctRect;
    }
