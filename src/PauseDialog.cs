@@ -55,8 +55,7 @@ class PauseDialog : IGUIDialog
 		Color guiColor = GUI.color;
 		
 		// Only the alpha is animated, so the whole panel fades; GUI.color is restored on exit.
-		Color value = new Color(1, 1, 1, alphaAnimation.Value);
-		GUI.color = value;
+		GUI.color = new Color(1, 1, 1, alphaAnimation.Value);
 		GUI.skin = GameObjects.Instance.NewPauseSkin;
 
 		//Add the popup window background.
