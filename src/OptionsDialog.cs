@@ -81,11 +81,11 @@ public class OptionsDialog : IGUIDialog
 			closeWindow = true;
 		}
 		
-		Rect cancelRect = new Rect(popupRect.xMin + 55, popupRect.yMin + 401, 99, 32);
+		Rect resetRect = new Rect(popupRect.xMin + 55, popupRect.yMin + 401, 99, 32);
 		// RESET restores defaults but saves nothing and leaves the window open; the values persist
 		// only if OK is pressed afterwards.
-		bool cancelStatus = GUI.Button(cancelRect, "RESET");
-		if(cancelStatus == true)
+		bool resetStatus = GUI.Button(resetRect, "RESET");
+		if(resetStatus == true)
 		{
 			TuneHandler.Instance.MusicVolume = 1.0f;
 			TuneHandler.Instance.SfxVolume = 1.0f;

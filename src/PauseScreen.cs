@@ -254,8 +254,8 @@ public class PauseScreen : MonoBehaviour, IGUIScreen
 			GameManager.Instance.ToolbarClicked(Toolbar.Instance(1).Button(Toolbar.ButtonTypes.TestLevelButton));
 		}
 		
-		Rect cancelButton2 = new Rect(xPos + 155, yPos + 330, 100, 25);
-		if(GUI.Button(cancelButton2,"Quit"))
+		Rect quitButton = new Rect(xPos + 155, yPos + 330, 100, 25);
+		if(GUI.Button(quitButton,"Quit"))
 		{
 			TuneHandler.Instance.PlaySound(TuneHandler.InGameSounds.ButtonClickMenu);	
 			visible = false;

@@ -12,18 +12,18 @@ public class QuickOKDialog : IGUIDialog
 	{
 		bool clicked = false;
 		
-		Rect button = new Rect(Screen.width/2 - 200, Screen.height/2 - 125, 400, 250);
+		Rect boxRect = new Rect(Screen.width/2 - 200, Screen.height/2 - 125, 400, 250);
 		
 		// The same box is drawn four times so it stacks darker; the header goes on the last one.
-		GUI.Box(button, "");
-		GUI.Box(button, "");
-		GUI.Box(button, "");
-		GUI.Box(button, Header);
+		GUI.Box(boxRect, "");
+		GUI.Box(boxRect, "");
+		GUI.Box(boxRect, "");
+		GUI.Box(boxRect, Header);
 		
-		Rect textArea = new Rect(button.x + 15, button.y + 15, button.width - 30, button.height - 60);
+		Rect textArea = new Rect(boxRect.x + 15, boxRect.y + 15, boxRect.width - 30, boxRect.height - 60);
 		GUI.Label(textArea, DialogText, GUI.skin.customStyles[0]);
 		
-		Rect okBtn = new Rect(button.x + 30, button.y + button.height - 35, button.width - 60, 30);
+		Rect okBtn = new Rect(boxRect.x + 30, boxRect.y + boxRect.height - 35, boxRect.width - 60, 30);
 		if(GUI.Button(okBtn, "OK"))
 		{
 			clicked = true;
