@@ -6,8 +6,8 @@ public class FloatEaseInOutAnimation
 	private float timer = 0;
 	private float duration = 0;
 	private AnimationCurve curve;
-	private string value;
-	private System.Object obj;
+	private string propertyName;
+	private System.Object target;
 	
 	public FloatEaseInOutAnimation(float startTime, float endTime, float startValue, float endValue, string property, System.Object parent)
 	{
@@ -17,8 +17,8 @@ public class FloatEaseInOutAnimation
 		// endTime measured from zero.
 		duration = endTime;
 		
-		obj = parent;
-		value = property;
+		target = parent;
+		propertyName = property;
 	}
 	
 	public delegate void AnimationCompletedDelgae();
@@ -37,8 +37,7 @@ public class FloatEaseInOutAnimation
 		
 		// The property is looked up by name each frame and must exist on the parent and accept a
 		// float.
-		PropertyInfo FieldInfo = obj.GetType().GetProperty(value);
-		FieldInfo.SetValue(obj,currentValue,null);	
+		target.GetType().GetProperty(propertyName).SetValue(target,currentValue,null);	
 		
 		if(timer>duration)
 		{
