@@ -651,8 +651,8 @@ public class TutorialSystem : MonoBehaviour, IGUIScreen {
 
 				// Tutorial One Step 9 Circle Add New Button
 				if(step == 9 && drawCircle) {
-					Rect oldPlayPos = Toolbar.Instance(0).GetButton(Toolbar.ButtonTypes.AddNewButton).OnScreenPosition;
-					Rect circle = new Rect(oldPlayPos.x - 15, oldPlayPos.y - 2, 85, 63f);
+					Rect addNewPos = Toolbar.Instance(0).GetButton(Toolbar.ButtonTypes.AddNewButton).OnScreenPosition;
+					Rect circle = new Rect(addNewPos.x - 15, addNewPos.y - 2, 85, 63f);
 					GUI.DrawTexture(circle, circleTexture, ScaleMode.StretchToFill, true);
 				}	
 
