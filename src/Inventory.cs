@@ -21,8 +21,7 @@ public class Inventory : MonoBehaviour, IGUIScreen
 	public Rect GetPosition() {
 		// Centered horizontally; the height comes from the background texture, so backgroundImage
 		// must be assigned before this is called.
-		Rect rect = new Rect(Screen.width/2 - backgroundImage.width/2, YPos, backgroundImage.width, backgroundImage.height);
-		return rect;
+		return new Rect(Screen.width/2 - backgroundImage.width/2, YPos, backgroundImage.width, backgroundImage.height);
 
 	}
 
@@ -186,8 +185,7 @@ public class Inventory : MonoBehaviour, IGUIScreen
         {
             GUI.skin = skin;
 
-            Color color = new Color(1f, 1f, 1f, Alpha);
-            GUI.color = color;
+            GUI.color = new Color(1f, 1f, 1f, Alpha);
 
             Rect mainRect = new Rect(Screen.width / 2 - backgroundImage.width / 2, YPos, backgroundImage.width, backgroundImage.height);
             GUI.DrawTexture(mainRect, backgroundImage);

@@ -258,9 +258,7 @@ public class Toolbar : MonoBehaviour , IGUIScreen
 						toolTipAlpha = Mathf.Min(1,toolTipAlpha+Time.deltaTime*2);  //tooltip fade in
 					}
 					
-					Color color = new Color(1,1,1,toolTipAlpha);
-					
-					GUI.color = color;
+					GUI.color = new Color(1,1,1,toolTipAlpha);
 					
 					GUI.skin = TooltipSkin;
 					
