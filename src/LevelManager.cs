@@ -138,9 +138,8 @@ public class LevelManager : ScriptableObject
         // Rows are separated by ';'; they are passed on unchecked, so width and height come only
         // from the string.
         string[] rows = parts [0].Split (';');
-        foreach (string r in rows) 
+        foreach (string row in rows) 
         {
-            string row = r;
             initialArray.Add(row);
         }
         ld.LoadData (initialArray);
@@ -149,9 +148,8 @@ public class LevelManager : ScriptableObject
         // Convert.ToInt32 throws on a non-number, so one bad entry aborts the whole load after the
         // grid is already loaded.
         string[] inventoryItems = parts [1].Split (';');
-        foreach (string inv in inventoryItems) 
+        foreach (string inventoryItem in inventoryItems) 
         {
-            string inventoryItem = inv;
             // The designer's level with every part locked has no stock, so the section is empty.
             if (inventoryItem == "")
             {
@@ -165,9 +163,8 @@ public class LevelManager : ScriptableObject
         // Machine entries are handed to AddMachineItemString unparsed; in the levels below they
         // read as "Type,rotation,x,y" with rotation 0, 90, 180 or 270.
         string[] machineItems = parts [2].Split (';');
-        foreach (string machineItemStr in machineItems) 
+        foreach (string machineItem in machineItems) 
         {
-            string machineItem = machineItemStr;
             ld.AddMachineItemString(machineItem);
             
 
@@ -180,9 +177,8 @@ public class LevelManager : ScriptableObject
             // Each required block is "Shape,count,r,g,b,a"; for example "MediumCube,5,1,0,0,1"
             // means five medium cubes in opaque red.
             string[] blockParts = parts [3].Split (';');
-            foreach (string bp in blockParts) 
+            foreach (string blockPart in blockParts) 
             {
-                string blockPart = bp;
                 // A designer's level tested before any block was chosen asks for none.
                 if (blockPart == "")
                 {
@@ -190,7 +186,7 @@ public class LevelManager : ScriptableObject
                 }
                 string[] key = blockPart.Split (',');
                 ShapeCreator.ShapeTypes shapeType =  (ShapeCreator.ShapeTypes)Enum.Parse (typeof(ShapeCreator.ShapeTypes), key [0]);
-                int shapeSize = Convert.ToInt32 (key [1]);
+                int numberRequired = Convert.ToInt32 (key [1]);
                 // Colour parts are parsed with the invariant culture so fractional values such as
                 // 0.9215686 keep their '.' decimal point on machines whose locale uses a comma.
                 float r = float.Parse (key [2], CultureInfo.InvariantCulture);
@@ -198,24 +194,21 @@ public class LevelManager : ScriptableObject
                 float b = float.Parse (key [4], CultureInfo.InvariantCulture);
                 float a = float.Parse (key [5], CultureInfo.InvariantCulture);
                 Color c = new Color (r, g, b, a);
-                ld.AddRequiredBlockData (shapeType, c, shapeSize);
+                ld.AddRequiredBlockData (shapeType, c, numberRequired);
             }
         } 
         else 
         {
             // The boss flag is set before the object is spawned.
             ld.BossatronActive = true;
-            Transform b11 = GameObjects.Instance.Bossatron.transform;
+            Transform bossatron = GameObjects.Instance.Bossatron.transform;
             // Fixed world position for the spawned boss; it does not depend on the grid data of
             // the level.
-            Vector3 v111 = new Vector3 (4.55f, 0.01f, -5.7f);
-            Transform b1 = b11;
-            Vector3 v11 = v111;
+            Vector3 bossatronPosition = new Vector3 (4.55f, 0.01f, -5.7f);
             // Spawned unrotated.
-            Quaternion q = Quaternion.identity;
             // Instantiate is called on every BOSSATRON load, so loading such a level twice spawns
             // a second copy.
-            Instantiate (b1, v11, q);
+            Instantiate (bossatron, bossatronPosition, Quaternion.identity);
         }
         // Every call ends as CommunityLevel; callers that want another type must set it after this
         // returns, as EditCommunityLevel and CreatePuzzleLevel do.
