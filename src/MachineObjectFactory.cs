@@ -61,21 +61,21 @@ public class MachineObjectFactory : ScriptableObject
 	/// </summary>
 	public void CreateEditableMachineObject(MachineObjectType objectType, InventoryItem inventoryItem, int angle)
 	{
-		Transform objectToClone = null;
+		Transform clonedObject = null;
 		
 		switch(objectType)
 		{
 		case MachineObjectType.MediumDispensor:
 			// The all-zero quaternion is passed as the rotation here and in every case below; the
 			// real facing is applied afterwards by RotateTo(angle).
-			objectToClone = (Transform)Instantiate(GameObjects.Instance.Dispensor.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			clonedObject = (Transform)Instantiate(GameObjects.Instance.Dispensor.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
 			break;
 			
 		case MachineObjectType.Conveyor:
-			objectToClone = (Transform)Instantiate(GameObjects.Instance.StraightConveyorBelt.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			clonedObject = (Transform)Instantiate(GameObjects.Instance.StraightConveyorBelt.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
 			break;
 			
-		// ConveyorLeft and ConveyorRight clone nothing, so objectToClone stays null for them.
+		// ConveyorLeft and ConveyorRight clone nothing, so clonedObject stays null for them.
 		case MachineObjectType.ConveyorLeft:
 			break;
 			
@@ -83,56 +83,56 @@ public class MachineObjectFactory : ScriptableObject
 			break;
 			
 		case MachineObjectType.Dumper:
-			objectToClone = (Transform)Instantiate(GameObjects.Instance.Dumper.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			clonedObject = (Transform)Instantiate(GameObjects.Instance.Dumper.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
 			break;
 			
 		case MachineObjectType.TwoWaySplitter:
-			objectToClone = (Transform)Instantiate(GameObjects.Instance.TwoWaySplitter.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			clonedObject = (Transform)Instantiate(GameObjects.Instance.TwoWaySplitter.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
 			break;
 			
 		case MachineObjectType.RedSprayer:
-			objectToClone = (Transform)Instantiate(GameObjects.Instance.RedSprayer.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			clonedObject = (Transform)Instantiate(GameObjects.Instance.RedSprayer.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
 			break;
 			
 		case MachineObjectType.BlueSprayer:
-			objectToClone = (Transform)Instantiate(GameObjects.Instance.BlueSprayer.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			clonedObject = (Transform)Instantiate(GameObjects.Instance.BlueSprayer.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
 			break;
 			
 		case MachineObjectType.GreenSprayer:
-			objectToClone = (Transform)Instantiate(GameObjects.Instance.GreenSprayer.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			clonedObject = (Transform)Instantiate(GameObjects.Instance.GreenSprayer.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
 			break;
 			
 		case MachineObjectType.Combiner:
-			objectToClone = (Transform)Instantiate(GameObjects.Instance.Combiner.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			clonedObject = (Transform)Instantiate(GameObjects.Instance.Combiner.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
 			break;
 			
 		case MachineObjectType.Lift:
-			objectToClone = (Transform)Instantiate(GameObjects.Instance.Lift.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			clonedObject = (Transform)Instantiate(GameObjects.Instance.Lift.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
 			break;
 			
 		case MachineObjectType.TwoWayConveyor:
-			objectToClone = (Transform)Instantiate(GameObjects.Instance.TwoWayConveyor.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			clonedObject = (Transform)Instantiate(GameObjects.Instance.TwoWayConveyor.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
 			break;
 		
 		case MachineObjectType.Trampolene:
-			objectToClone = (Transform)Instantiate(GameObjects.Instance.Trampolene.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			clonedObject = (Transform)Instantiate(GameObjects.Instance.Trampolene.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
 			break;
 		
 		case MachineObjectType.Cannon:
-			objectToClone = (Transform)Instantiate(GameObjects.Instance.Cannon.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			clonedObject = (Transform)Instantiate(GameObjects.Instance.Cannon.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
 			break;
 		
 		case MachineObjectType.Wrapper:
-			objectToClone = (Transform)Instantiate(GameObjects.Instance.Wrapper.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+			clonedObject = (Transform)Instantiate(GameObjects.Instance.Wrapper.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
 			break;
             
         case MachineObjectType.Teleport:
-            objectToClone = (Transform)Instantiate(GameObjects.Instance.Teleport.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+            clonedObject = (Transform)Instantiate(GameObjects.Instance.Teleport.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
             break;
             
         case MachineObjectType.BossatronPathPiece:
             {
-                objectToClone = (Transform)Instantiate(GameObjects.Instance.BossatronPath.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+                clonedObject = (Transform)Instantiate(GameObjects.Instance.BossatronPath.transform, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
             }
             break;
 	
@@ -142,7 +142,7 @@ public class MachineObjectFactory : ScriptableObject
 		}
 		
 		// With nothing cloned there is no new part, so the editable object stays as it was.
-		if(null == objectToClone)
+		if(null == clonedObject)
 		{
 			DebugHelper.Log("MachineObjectFactory.CreateEditableMachineObject - t = null object");
 			return;
@@ -150,7 +150,7 @@ public class MachineObjectFactory : ScriptableObject
 		
 		// The prefab must carry a MachineObject component; if it does not, the "as" cast yields
 		// null and the next line fails.
-		editableMachineObject = objectToClone.GetComponent(typeof(MachineObject)) as MachineObject;
+		editableMachineObject = clonedObject.GetComponent(typeof(MachineObject)) as MachineObject;
 		editableMachineObject.InventoryItem = inventoryItem;
 		editableMachineObject.MachineObjectType = objectType;
 		editableMachineObject.RotateTo(angle);
