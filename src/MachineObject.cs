@@ -145,11 +145,8 @@ public class MachineObject : MonoBehaviour
     {
         machineObjectRenderers = new ArrayList();
 
-        MachineObjectRenderer mr;
-
-        foreach (MachineObjectRenderer r in GetComponentsInChildren(typeof(MachineObjectRenderer)))
+        foreach (MachineObjectRenderer mr in GetComponentsInChildren(typeof(MachineObjectRenderer)))
         {
-            mr = (MachineObjectRenderer)r;
             // Locked objects keep their visible look when renderers are gathered, while others
             // start invisible until they have a placement.
             if (!locked)
