@@ -156,11 +156,11 @@ public class PlayGrid : MonoBehaviour
         int segmentX;
         int segmentY;
 
-        foreach (Vector2 vector in maskList)
+        foreach (Vector2 maskOffset in maskList)
         {
             // Example: base (3,2) with mask entry (1,1) gives cell (2,3).
-            segmentX = baseSegment.X - (int)vector.x;
-            segmentY = baseSegment.Y + (int)vector.y;
+            segmentX = baseSegment.X - (int)maskOffset.x;
+            segmentY = baseSegment.Y + (int)maskOffset.y;
 
             if (segmentX > -1 && segmentX < gridWidth && segmentY > -1 && segmentY < gridHeight)
             {
