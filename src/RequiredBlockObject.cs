@@ -47,43 +47,43 @@ public class RequiredBlockObject : ScriptableObject
         // The current type's position in declaration order is found by counting, so the cast back
         // below assumes the enum values run 0, 1, 2 and so on.
         int options = 0;
-        int num = 0;
-        foreach (ShapeCreator.ShapeTypes shapeTypes in Enum.GetValues(typeof(ShapeCreator.ShapeTypes)))
+        int typeIndex = 0;
+        foreach (ShapeCreator.ShapeTypes candidate in Enum.GetValues(typeof(ShapeCreator.ShapeTypes)))
         {
-            if (this.shapeType == shapeTypes)
+            if (this.shapeType == candidate)
             {
-                num = options;
+                typeIndex = options;
             }
             options++;
         }
-        num++;
+        typeIndex++;
         // Stepping past the last type wraps to the first.
-        if (num >= Enum.GetValues(typeof(ShapeCreator.ShapeTypes)).Length)
+        if (typeIndex >= Enum.GetValues(typeof(ShapeCreator.ShapeTypes)).Length)
         {
-            num = 0;
+            typeIndex = 0;
         }
-        this.shapeType = (ShapeCreator.ShapeTypes)Enum.ToObject(typeof(ShapeCreator.ShapeTypes), num);
+        this.shapeType = (ShapeCreator.ShapeTypes)Enum.ToObject(typeof(ShapeCreator.ShapeTypes), typeIndex);
     }
 
     public void DecrementBlockType()
     {
         int options = 0;
-        int num = 0;
-        foreach (ShapeCreator.ShapeTypes shapeTypes in Enum.GetValues(typeof(ShapeCreator.ShapeTypes)))
+        int typeIndex = 0;
+        foreach (ShapeCreator.ShapeTypes candidate in Enum.GetValues(typeof(ShapeCreator.ShapeTypes)))
         {
-            if (this.shapeType == shapeTypes)
+            if (this.shapeType == candidate)
             {
-                num = options;
+                typeIndex = options;
             }
             options++;
         }
-        num--;
+        typeIndex--;
         // Stepping below the first type wraps to the last.
-        if (num < 0)
+        if (typeIndex < 0)
         {
-            num = Enum.GetValues(typeof(ShapeCreator.ShapeTypes)).Length - 1;
+            typeIndex = Enum.GetValues(typeof(ShapeCreator.ShapeTypes)).Length - 1;
         }
-        this.shapeType = (ShapeCreator.ShapeTypes)Enum.ToObject(typeof(ShapeCreator.ShapeTypes), num);
+        this.shapeType = (ShapeCreator.ShapeTypes)Enum.ToObject(typeof(ShapeCreator.ShapeTypes), typeIndex);
     }
 
     public string BlockTypeAsLongString
@@ -132,25 +132,25 @@ public class RequiredBlockObject : ScriptableObject
         get
         {
             string result;
-            string str = "";
-            string str2 = "";
+            string pluralSuffix = "";
+            string foundPrefix = "";
             if (this.numberRequired > 1)
             {
-                str = "s";
+                pluralSuffix = "s";
             }
             if (PauseScreen.Instance.CurrentMode == PauseScreen.PauseMode.Normal)
             {
                 // The found count is shown only in normal pause mode, giving e.g. "2/5 cubes"
                 // instead of "5 cubes".
-                str2 = this.numberFound.ToString() + "/";
+                foundPrefix = this.numberFound.ToString() + "/";
             }
             result = string.Concat(new string[]
             {
-                str2,
+                foundPrefix,
                 this.numberRequired.ToString(),
                 " ",
                 ShapeCreator.StringForShapeType(this.shapeType),
-                str
+                pluralSuffix
             });
             if (GameManager.Instance.UserData.ColorsRevealed)
             {
