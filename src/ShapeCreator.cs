@@ -123,26 +123,26 @@ public class ShapeCreator : MonoBehaviour
 		// iterating it with foreach throws.
 		if(futureObjects.Count > 0)
 		{
-			foreach(FutureObject obj in futureObjects)
+			foreach(FutureObject futureObject in futureObjects)
 			{
 				// Counts down the shared ShapeData itself, so the countdown also changes that
 				// object for anyone else holding it.
-				obj.Data.secondsToCreation -= Time.deltaTime;
+				futureObject.Data.secondsToCreation -= Time.deltaTime;
 			
-				if(obj.Data.secondsToCreation <= 0.0f)
+				if(futureObject.Data.secondsToCreation <= 0.0f)
 				{
-					futureObjectsToDestroy.Add(obj);
+					futureObjectsToDestroy.Add(futureObject);
 					// Called with the delay now at or below zero, so it spawns at once rather than
 					// queuing again.
-					this.CreateObject(obj.Data);
+					this.CreateObject(futureObject.Data);
 				}
 			}
 			
 			if(futureObjectsToDestroy.Count > 0)
 			{
-				foreach(FutureObject obj in futureObjectsToDestroy)
+				foreach(FutureObject futureObject in futureObjectsToDestroy)
 				{
-					futureObjects.Remove(obj);
+					futureObjects.Remove(futureObject);
 				}
 				
 				futureObjectsToDestroy.Clear();
@@ -161,11 +161,11 @@ public class ShapeCreator : MonoBehaviour
 		{
 			if(shapeData.secondsToCreation > 0.0f)
 			{
-				FutureObject obj = new FutureObject();
+				FutureObject futureObject = new FutureObject();
 				
-				obj.Data = shapeData;
+				futureObject.Data = shapeData;
 				
-				futureObjects.Add(obj);
+				futureObjects.Add(futureObject);
 			}
 			else
 			{
