@@ -21,7 +21,7 @@ public class Sprayer : MonoBehaviour {
 	void SprayBlock(Block b){
 		if(!blocked)
 		{
-			b.SetColor((Color)SprayColor);
+			b.SetColor(SprayColor);
 			PlayAudio();
 		}
 	}

@@ -179,7 +179,7 @@ public class UserData : ScriptableObject
 				}
 			}
 			
-			return (float)count;
+			return count;
 		}
 	}
 
@@ -202,7 +202,7 @@ public class UserData : ScriptableObject
 				}
 			}
 			
-			return (float)count;
+			return count;
 		}
 	}
 	
