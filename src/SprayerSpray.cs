@@ -39,8 +39,7 @@ public class SprayerSpray : MonoBehaviour {
 			{
 				Vector3 forward = transform.forward;
 				RaycastHit hit;
-				Vector3 scaled = new Vector3(0.8f,0.8f,0.8f);
-				forward.Scale(scaled);
+				forward.Scale(new Vector3(0.8f,0.8f,0.8f));
 				// Range is 0.8 units and layer 10 is ignored by the ray.
 				if(Physics.Raycast(transform.position,transform.forward,out hit,0.8f,~(1<<10)))
 				{

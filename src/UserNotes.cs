@@ -70,8 +70,7 @@ public class UserNotes : ScriptableObject
 		switch (obj == null ? "" : obj.GetType().ToString())
 		{
 			case "System.Int32":
-				int val = (int)obj;
-				result = val.ToString();
+				result = ((int)obj).ToString();
 				break;
 				
 			case "System.String":
