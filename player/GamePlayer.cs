@@ -1,5 +1,5 @@
 // Stands in for the engine's player: loads the game's scenes, runs fixed-time frames and takes typed commands
-// (PLAN section 1) as the mouse and keyboard.
+// as the mouse and keyboard.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
