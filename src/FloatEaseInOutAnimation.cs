@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Reflection;
 
 public class FloatEaseInOutAnimation 
 {	

@@ -10,12 +10,13 @@ public class PromoCodeActivationDialog : IGUIDialog
 	
 	public bool UpdateGUI ()
 	{
-		GUI.Box (new Rect (100, 100, Screen.width - 200, Screen.height - 200), "");
-		GUI.Box (new Rect (100, 100, Screen.width - 200, Screen.height - 200), "");
+		Rect boxRect = new Rect (100, 100, Screen.width - 200, Screen.height - 200);
+		GUI.Box (boxRect, "");
+		GUI.Box (boxRect, "");
 
-		GUI.Box (new Rect (100, 100, Screen.width - 200, Screen.height - 200), "");
+		GUI.Box (boxRect, "");
 
-		GUI.Box (new Rect (100, 100, Screen.width - 200, Screen.height - 200), "Upgrade");
+		GUI.Box (boxRect, "Upgrade");
 
 		GUI.Label (new Rect (130, 150, Screen.width - 260, 100), "Please wait.", GUI.skin.customStyles [0]);
 		return !active;

@@ -14,13 +14,14 @@ public class QuickPasswordDialog : IGUIDialog
 	public bool UpdateGUI()
 	{
 		bool clicked = false;
-		GUI.Box(new Rect(100, 100, Screen.width - 200, Screen.height - 200), "");
+		Rect boxRect = new Rect(100, 100, Screen.width - 200, Screen.height - 200);
+		GUI.Box(boxRect, "");
 		
-		GUI.Box(new Rect(100, 100, Screen.width - 200, Screen.height - 200), "");
+		GUI.Box(boxRect, "");
 		
-		GUI.Box(new Rect(100, 100, Screen.width - 200, Screen.height - 200), "");
+		GUI.Box(boxRect, "");
 		
-		GUI.Box(new Rect(100, 100, Screen.width - 200, Screen.height - 200), Header);
+		GUI.Box(boxRect, Header);
 		
 		Rect textArea = new Rect(100, 180, Screen.width - 200, 40);
 		GUI.Label(textArea, DialogText, GUI.skin.customStyles[0]);
